@@ -1,0 +1,11 @@
+namespace Meltalia.Tray.Comm.Model
+{
+    /// <summary>
+    /// Names are written lowercased into message headers.
+    /// </summary>
+    public enum Service
+    {
+        Euf,
+        System
+    }
+}

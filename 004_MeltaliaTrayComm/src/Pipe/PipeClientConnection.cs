@@ -1,0 +1,63 @@
+using System;
+using System.Reactive;
+using System.Reactive.Disposables;
+using System.Reactive.Linq;
+using System.Reactive.Subjects;
+using Meltalia.Tray.Comm.Interfaces;
+using Meltalia.Tray.Comm.Model;
+using Meltalia.Tray.Comm.Parsing;
+using Meltalia.Tray.Data.Operations;
+using EndpointProto;
+
+namespace Meltalia.Tray.Comm.Pipe
+{
+    /// <summary>
+    /// Wraps PipeClient, turning raw byte messages into parsed IncomingMessage values and
+    /// re-publishing connection loss.
+    /// </summary>
+    internal class PipeClientConnection : IClientConnection
+    {
+        private readonly SerialDisposable incomingSubscription = new SerialDisposable();
+        private readonly Subject<IncomingMessage> incomingMessages = new Subject<IncomingMessage>();
+        private readonly SerialDisposable connectionFailedSubscription = new SerialDisposable();
+        private readonly Subject<Unit> connectionLost = new Subject<Unit>();
+        private PipeClient pipe;
+
+        /// <summary>
+        /// Calling Connect again disposes the previous pipe first; the SerialDisposable fields then
+        /// drop the old subscriptions. Incoming and ConnectionLost keep the same subjects across
+        /// reconnects, so subscribers need not resubscribe.
+        /// </summary>
+        public void Connect(string target)
+        {
+            DisposePipe();
+            pipe = new PipeClient(target);
+            incomingSubscription.Disposable = pipe.IncomingMessages
+                .Select(s => s.ParseMessage())
+                .Subscribe(incomingMessages);
+            connectionFailedSubscription.Disposable = pipe.ConnectionLost.Subscribe(connectionLost);
+        }
+
+        public IObservable<IncomingMessage> Incoming => incomingMessages;
+
+        public IObservable<Unit> ConnectionLost => connectionLost;
+
+        /// <summary>
+        /// Throws if Connect has not been called, because pipe is still null.
+        /// </summary>
+        public IObservable<Unit> Write(GenericMessage message)
+        {
+            return pipe.WriteMessage(message.Serialize());
+        }
+
+        public void Dispose()
+        {
+            DisposePipe();
+        }
+
+        private void DisposePipe()
+        {
+            pipe?.Dispose();
+        }
+    }
+}

@@ -1,0 +1,88 @@
+namespace Meltalia.Tray.Domain.Prioritizer {
+  using System.Collections.Generic;
+  using System.Linq;
+  using Meltalia.Tray.Data.Dto.Publications;
+  using Meltalia.Tray.Domain.Publications;
+  using Meltalia.Tray.Utils.Autofac;
+  using Meltalia.Tray.Utils.Options;
+  using NLog;
+
+  /// <summary>
+  /// Picks which pending publication to show next, honouring reminder intervals and quiet periods.
+  /// </summary>
+  [RegisterAsImplementedInterfaces(IsSingleton = true)]
+  public class PriorityController : IPriorityController {
+    public PriorityController(IDoNotDisturbHelper doNotDisturbHelper) {
+      this.doNotDisturbHelper = doNotDisturbHelper;
+    }
+
+    /// <summary>
+    /// Returns the last element after sorting, so the comparer must rank the preferred candidate
+    /// highest; empty input gives an empty option.
+    /// </summary>
+    public Option<PublicationInfo> GetCandidate(PublicationInfo[] publicationInfos) {
+      var candidates = Filter(publicationInfos);
+      var prioritizedCandidates = Prioritize(candidates);
+      var bestCandidate = prioritizedCandidates.LastAsOption();
+      log.Debug("Chosen candidate {pub}", bestCandidate.Select(c => (c.PublicationId, c.RequestId)));
+      return bestCandidate;
+    }
+
+    internal PublicationInfo[] Filter(PublicationInfo[] publicationInfos) {
+      // A publication is dropped until its own reminder interval has passed since it was last
+      // viewed.
+      var readyForNotificationPublications = publicationInfos.Where(doNotDisturbHelper.IsReminderFrequencyPeriodEllapsed).ToList();
+      LogPubList("RFP filtered PubList:", readyForNotificationPublications);
+
+      var filteredPublications = readyForNotificationPublications;
+      // While either quiet period is still running, only Nn publications may pass; other
+      // priorities wait.
+      if (!doNotDisturbHelper.IsDoNotDisturbPeriodEllapsed || !doNotDisturbHelper.IsNonNegotiableProtectionPeriodEllapsed) {
+        filteredPublications = readyForNotificationPublications.Where(pub => pub.Priority == PriorityLevel.Nn).ToList();
+      }
+
+      LogPubList("DnD Filtered PubList:", filteredPublications);
+
+      return filteredPublications.ToArray();
+    }
+
+    internal PublicationInfo[] Prioritize(PublicationInfo[] publicationInfos) {
+      var sortedPublicationsInfo = publicationInfos.ToList();
+      sortedPublicationsInfo.Sort(PublicationsInfoCompare);
+      LogPubList("Sorted PubList:", sortedPublicationsInfo);
+
+      return sortedPublicationsInfo.ToArray();
+    }
+
+    private static void LogPubList(string description, IEnumerable<PublicationInfo> publicationInfos) {
+      if (log.IsDebugEnabled) {
+        log.Debug(description);
+        publicationInfos.ForEach(pub => log.Debug("{pub info}", (pub.PublicationId, pub.RequestId, pub.Priority)));
+      }
+    }
+
+    /// <summary>
+    /// Nn always sorts after other priorities, so it wins. Among Nn the newest request sorts last;
+    /// among other equal priorities the oldest sorts last. Unequal non-Nn priorities all return -1,
+    /// so their relative order is not consistent.
+    /// </summary>
+    private static int PublicationsInfoCompare(PublicationInfo lhs, PublicationInfo rhs) {
+      if (lhs.Priority == rhs.Priority) {
+        if (lhs.Priority == PriorityLevel.Nn) {
+          return lhs.RequestTimestamp.CompareTo(rhs.RequestTimestamp);
+        }
+
+        return rhs.RequestTimestamp.CompareTo(lhs.RequestTimestamp);
+      }
+
+      if (lhs.Priority == PriorityLevel.Nn) {
+        return 1;
+      }
+
+      return -1;
+    }
+
+    private static readonly Logger log = LogManager.GetCurrentClassLogger();
+    private readonly IDoNotDisturbHelper doNotDisturbHelper;
+  }
+}

@@ -1,0 +1,10 @@
+namespace Meltalia.Tray.Publication.Services.Interfaces
+{
+    public interface ICustomizationManager
+    {
+        /// <summary>
+        /// Starts applying customization.
+        /// </summary>
+        void Start();
+    }
+}
