@@ -9,6 +9,8 @@ using NLog;
 
 namespace Meltalia.Tray.Domain.Branding
 {
+    using Publication = Meltalia.Tray.Domain.Publications.Publication;
+
     /// <summary>
     /// Registered as a singleton, so every caller shares one provider and therefore one branding
     /// cache.

@@ -79,12 +79,12 @@ namespace Meltalia.Tray.Domain.Feeds
     }
 
     /// <summary>
-    /// Event-triggered publications go to the responded stream; every other trigger type goes to
+    /// Investigation-triggered publications go to the responded stream; every other trigger type goes to
     /// the remediation stream.
     /// </summary>
     public void OnNextResponse(Publication publicationWithResponse)
     {
-      var subject = publicationWithResponse.Trigger == TriggerType.Event 
+      var subject = publicationWithResponse.Trigger == TriggerType.Investigation
         ? respondedPublicationSubject
         : respondedRemediationSubject;
 

@@ -7,6 +7,7 @@ namespace Meltalia.Tray.Domain.Prioritizer {
   using Meltalia.Tray.Utils.Autofac;
   using Meltalia.Tray.Utils.Options;
   using NLog;
+  using Publication = Meltalia.Tray.Domain.Publications.Publication;
 
   /// <summary>
   /// Tracks reminder intervals and quiet periods from last-viewed dates in the dates store.
@@ -40,8 +41,8 @@ namespace Meltalia.Tray.Domain.Prioritizer {
 
     public bool IsDoNotDisturbPeriodEllapsed {
       get {
-        // Quiet period after any Dnd publication is viewed, stored under the key "Dnd".
-        var elapsedTime = currentTimeProvider.CurrentTime - ReadFromRegistry(PriorityLevel.Dnd);
+        // Quiet period after any Normal publication is viewed, stored under the key "Normal".
+        var elapsedTime = currentTimeProvider.CurrentTime - ReadFromRegistry(PriorityLevel.Normal);
         var result = elapsedTime >= customizationProvider.Customization.DoNotDisturbPeriod;
         log.Debug("Computing Do-not-Disturb period: {info}", (customizationProvider.Customization.DoNotDisturbPeriod, elapsedTime, result));
         return result;
@@ -50,8 +51,8 @@ namespace Meltalia.Tray.Domain.Prioritizer {
 
     public bool IsNonNegotiableProtectionPeriodEllapsed {
       get {
-        // Quiet period after an Nn publication is viewed, stored under the key "Nn".
-        var elapsedTime = currentTimeProvider.CurrentTime - ReadFromRegistry(PriorityLevel.Nn);
+        // Quiet period after an Urgent publication is viewed, stored under the key "Urgent".
+        var elapsedTime = currentTimeProvider.CurrentTime - ReadFromRegistry(PriorityLevel.Urgent);
         var result = elapsedTime >= customizationProvider.Customization.NonNegotiableProtectionPeriod;
         log.Debug("Computing Non-Negotiable-Protection-Period period: {info}", (customizationProvider.Customization.NonNegotiableProtectionPeriod, elapsedTime, result));
         return result;
@@ -68,8 +69,8 @@ namespace Meltalia.Tray.Domain.Prioritizer {
     }
 
     public void CleanRegistry(PublicationInfo[] publicationToKeep) {
-      // The Dnd and Nn keys are always kept so quiet periods survive cleanup.
-      datesStore.KeepOnly(publicationToKeep.Select(p => p.RequestId).Concat(new[] {PriorityLevel.Dnd.ToString(), PriorityLevel.Nn.ToString()}).ToArray());
+      // The Normal and Urgent keys are always kept so quiet periods survive cleanup.
+      datesStore.KeepOnly(publicationToKeep.Select(p => p.RequestId).Concat(new[] {PriorityLevel.Normal.ToString(), PriorityLevel.Urgent.ToString()}).ToArray());
     }
 
     private DateTime ReadFromRegistry(PriorityLevel priority) => ReadFromRegistry(priority.ToString());

@@ -35,10 +35,10 @@ namespace Meltalia.Tray.Domain.Prioritizer {
       LogPubList("RFP filtered PubList:", readyForNotificationPublications);
 
       var filteredPublications = readyForNotificationPublications;
-      // While either quiet period is still running, only Nn publications may pass; other
+      // While either quiet period is still running, only Urgent publications may pass; other
       // priorities wait.
       if (!doNotDisturbHelper.IsDoNotDisturbPeriodEllapsed || !doNotDisturbHelper.IsNonNegotiableProtectionPeriodEllapsed) {
-        filteredPublications = readyForNotificationPublications.Where(pub => pub.Priority == PriorityLevel.Nn).ToList();
+        filteredPublications = readyForNotificationPublications.Where(pub => pub.Priority == PriorityLevel.Urgent).ToList();
       }
 
       LogPubList("DnD Filtered PubList:", filteredPublications);
@@ -62,20 +62,20 @@ namespace Meltalia.Tray.Domain.Prioritizer {
     }
 
     /// <summary>
-    /// Nn always sorts after other priorities, so it wins. Among Nn the newest request sorts last;
-    /// among other equal priorities the oldest sorts last. Unequal non-Nn priorities all return -1,
-    /// so their relative order is not consistent.
+    /// Urgent always sorts after other priorities, so it wins. Among Urgent the newest request sorts
+    /// last; among other equal priorities the oldest sorts last. Unequal non-Urgent priorities all
+    /// return -1, so their relative order is not consistent.
     /// </summary>
     private static int PublicationsInfoCompare(PublicationInfo lhs, PublicationInfo rhs) {
       if (lhs.Priority == rhs.Priority) {
-        if (lhs.Priority == PriorityLevel.Nn) {
+        if (lhs.Priority == PriorityLevel.Urgent) {
           return lhs.RequestTimestamp.CompareTo(rhs.RequestTimestamp);
         }
 
         return rhs.RequestTimestamp.CompareTo(lhs.RequestTimestamp);
       }
 
-      if (lhs.Priority == PriorityLevel.Nn) {
+      if (lhs.Priority == PriorityLevel.Urgent) {
         return 1;
       }
 

@@ -9,8 +9,8 @@ namespace Meltalia.Tray.Domain.Publications
   {
    
     /// <summary>
-    /// Status is derived from the answers: COMPLETED when the flow has no next question, otherwise
-    /// NOT_RESPONDED_NOT_COMPLETE.
+    /// Status is derived from the answers: Fully when the flow has no next question, otherwise
+    /// Partially.
     /// </summary>
     public Publication(PublicationDef definition, UserAnswer[] answers, string publicationId, string requestId, TriggerType trigger, string brandingUuid, string brandingHash)
     {
@@ -20,8 +20,8 @@ namespace Meltalia.Tray.Domain.Publications
 
       var defaultStatus = WorkflowHelper.GetNextQuestion(definition.Questions, answers)
         .IsEmpty()
-          ? ResponseStatus.COMPLETED
-          : ResponseStatus.NOT_RESPONDED_NOT_COMPLETE;
+          ? ResponseStatus.Fully
+          : ResponseStatus.Partially;
 
       Response = new Response(publicationId, answers, defaultStatus);
 

@@ -60,11 +60,10 @@ namespace Meltalia.Tray.Domain.Publications
     }
 
     /// <summary>
-    /// Calls ValueUnsafe on latestPublication whenever the first option has a value, so
-    /// latestPublication must hold one in that case.
+    /// An empty latestPublication leaves the publication unchanged.
     /// </summary>
     public static Option<Publication> UpdateWithLatestResponses(this Option<Publication> publication, Option<Publication> latestPublication)
-      => publication.Select(p => p.UpdateWithLatestResponses(latestPublication.ValueUnsafe()));
+      => publication.Select(p => latestPublication.Select(l => p.UpdateWithLatestResponses(l)).ValueOr(p));
 
     private static Publication UpdateWithLatestResponses(this Publication publication, Publication latestPublication)
     {
@@ -79,11 +78,11 @@ namespace Meltalia.Tray.Domain.Publications
     }
 
     /// <summary>
-    /// Leaves an empty option when the status is COMPLETED or RESTFUL_NOT_RESPONDED.
+    /// Leaves an empty option when the status is Fully or Declined.
     /// </summary>
     public static Option<Publication> FilterOutCompletedPublication(this Option<Publication> publication)
     {
-      return publication.Where(p => p.Response.Status != ResponseStatus.COMPLETED && p.Response.Status != ResponseStatus.RESTFUL_NOT_RESPONDED);
+      return publication.Where(p => p.Response.Status != ResponseStatus.Fully && p.Response.Status != ResponseStatus.Declined);
     }
   }
 }

@@ -1,6 +1,7 @@
 using Meltalia.Tray.Domain.Publications;
 using Meltalia.Tray.Domain.Responses;
 using Meltalia.Tray.Data.Dto.Publications;
+using TriggerType = Meltalia.Tray.Domain.Publications.TriggerType;
 
 namespace Meltalia.Tray.Mapping.Services.Interfaces
 {

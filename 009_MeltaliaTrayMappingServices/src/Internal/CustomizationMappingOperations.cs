@@ -11,13 +11,13 @@ namespace Meltalia.Tray.Mapping.Services.Internal
   {
     private static readonly Logger log = LogManager.GetCurrentClassLogger();
     /// <summary>
-    /// An unrecognised or empty FinalLogo falls back to FinalLogo.NONE instead of failing; both the
+    /// An unrecognised or empty FinalLogo falls back to FinalLogo.None instead of failing; both the
     /// raw and parsed values are logged so a fallback can be spotted.
     /// </summary>
     public static Customization MapFromDto(this CustomizationResponse.Types.Customization dto)
     {
       // log incoming finalLogo
-      var finalLogo = dto.FinalLogo.ParseAsNullableEnum<FinalLogo>().ValueOr(FinalLogo.NONE);
+      var finalLogo = dto.FinalLogo.ParseAsNullableEnum<FinalLogo>().ValueOr(FinalLogo.None);
       CustomizationMappingOperations.log.Info("customization.FinalLogo is {dto.FinalLogo}", dto.FinalLogo);
       CustomizationMappingOperations.log.Info("parsed FinalLogo as enum is {finalLogo.ToString()}", finalLogo.ToString());
 

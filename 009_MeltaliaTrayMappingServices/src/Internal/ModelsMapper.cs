@@ -2,6 +2,7 @@ using Meltalia.Tray.Data.Dto.Publications;
 using Meltalia.Tray.Domain.Publications;
 using Meltalia.Tray.Domain.Responses;
 using Meltalia.Tray.Mapping.Services.Interfaces;
+using TriggerType = Meltalia.Tray.Domain.Publications.TriggerType;
 
 namespace Meltalia.Tray.Mapping.Services.Internal
 {
@@ -40,13 +41,13 @@ namespace Meltalia.Tray.Mapping.Services.Internal
       string brandingHash,
       Data.Dto.Publications.Response response)
     {
-      return new Domain.Publications.Publication(dto.MapDefinitionFromDto(),
+      return Mapped(typeof(Data.Dto.Publications.Publication.Types.Definition), () => new Domain.Publications.Publication(dto.MapDefinitionFromDto(),
         response != null ? this.MapResponseFromDto(response).Answers : new UserAnswer[0],
         publicationId,
         requestId,
         trigger,
         brandingUuid,
-        brandingHash);
+        brandingHash));
     }
 
     /// <summary>
@@ -54,22 +55,37 @@ namespace Meltalia.Tray.Mapping.Services.Internal
     /// </summary>
     public Domain.Responses.Response MapResponseFromDto(Data.Dto.Publications.Response dto)
     {
-      return dto.MapFromDto();
+      return Mapped(typeof(Data.Dto.Publications.Response), () => dto.MapFromDto());
     }
 
     public PublicationInfo MapPublicationInfoFromPublicationInfoDto(PubList.Types.Pub dto)
     {
-      return dto.MapFromDto();
+      return Mapped(typeof(PubList.Types.Pub), () => dto.MapFromDto());
     }
 
     public Customization MapCustomizationFromCustomizationDto(CustomizationResponse.Types.Customization dto)
     {
-      return dto.MapFromDto();
+      return Mapped(typeof(CustomizationResponse.Types.Customization), () => dto.MapFromDto());
     }
 
     public Data.Dto.Publications.Response MapResponseToDto(Tray.Domain.Responses.Response response)
     {
-      return response.MapToDto();
+      return Mapped(typeof(Tray.Domain.Responses.Response), () => response.MapToDto());
+    }
+
+    /// <summary>
+    /// Any failure while mapping is rethrown as MappingException naming the source type.
+    /// </summary>
+    private static T Mapped<T>(System.Type sourceType, System.Func<T> map)
+    {
+      try
+      {
+        return map();
+      }
+      catch (System.Exception ex)
+      {
+        throw new MappingException(sourceType, ex);
+      }
     }
   }
 }

@@ -1,6 +1,7 @@
 using Meltalia.Tray.Data.Dto.Publications;
 using Meltalia.Tray.Domain.Publications;
 using Meltalia.Tray.Utils.Extensions;
+using NotificationFrequency = Meltalia.Tray.Domain.Publications.NotificationFrequency;
 
 namespace Meltalia.Tray.Mapping.Services.Internal
 {

@@ -3,6 +3,7 @@ using System.Linq;
 using Meltalia.Tray.Data.Dto.Publications;
 using Meltalia.Tray.Domain.Publications;
 using Meltalia.Tray.Utils.Extensions;
+using AnswerType = Meltalia.Tray.Domain.Publications.AnswerType;
 
 namespace Meltalia.Tray.Mapping.Services.Internal
 {

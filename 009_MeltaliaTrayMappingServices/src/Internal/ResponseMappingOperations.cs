@@ -18,7 +18,7 @@ namespace Meltalia.Tray.Mapping.Services.Internal
     }
 
     /// <summary>
-    /// Status is sent as the lowercase enum name, e.g. Completed becomes "completed", matching what
+    /// Status is sent as the lowercase enum name, e.g. Fully becomes "fully", matching what
     /// MapFromDto parses back; SyntaxVersion is always 2.
     /// </summary>
     public static Data.Dto.Publications.Response MapToDto(this Domain.Responses.Response response)

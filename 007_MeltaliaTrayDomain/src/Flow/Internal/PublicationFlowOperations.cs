@@ -148,7 +148,7 @@ namespace Meltalia.Tray.Domain.Flow.Internal
         /// </summary>
         public PublicationState ComputeNextStep()
         {
-            if (currentPublication == null || currentPublication.Response.Status == ResponseStatus.Answered)
+            if (currentPublication == null || currentPublication.Response.Status == ResponseStatus.Fully)
             {
                 return PublicationState.Completed;
             }
