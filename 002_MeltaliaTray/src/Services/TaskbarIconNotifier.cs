@@ -8,7 +8,6 @@ using Meltalia.Tray.Domain.Services.Interfaces;
 using Meltalia.Tray.Infrastructure.Services;
 using Meltalia.Tray.Utils.Autofac;
 using Meltalia.Tray.Utils.Extensions;
-using Meltalia.Tray.Utils.Extensions.Diagnostic;
 using Meltalia.Tray.WinUtils.Extensions;
 using NLog;
 
@@ -94,9 +93,9 @@ namespace Meltalia.Tray.Services
       // The skip path still raises notified before opened, so the notified response is sent before
       // the popup opens, as on the balloon path.
       if (publicationNotification.Notification.Skip
-          || featureToggles.Accessibility == Domain.FeatureToggles.Accessibility.Disable)
+          || featureToggles.Accessibility == AccessibilityFeature.Enabled)
       {
-        //If skip activated or accessibility is disable directly go to popup display and avoid notification
+        //If skip activated or accessibility is enabled (the window shows no balloons) directly go to popup display and avoid notification
         publicationsFeed.OnNextSelectedPublication(publicationNotification.Publication);
         notifiedSubject.OnNext(publicationNotification.Publication);
         openedSubject.OnNext(publicationNotification.Publication);

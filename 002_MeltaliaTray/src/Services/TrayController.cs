@@ -5,7 +5,6 @@ using System.Reactive.Linq;
 using System.Reactive.Subjects;
 using Meltalia.Tray.Domain.Branding;
 using Meltalia.Tray.Domain.Feeds;
-using Meltalia.Tray.Infrastructure.Notifications;
 using Meltalia.Tray.Infrastructure.Services;
 using Meltalia.Tray.Utils.Schedulers.Markers;
 using Meltalia.Tray.ViewModels;

@@ -193,7 +193,7 @@ namespace Meltalia.Tray.Services
             // animator ever updates the icon.
             iconAnimation.Disposable =
                 FrameAnimatorOperations.CreateFramesAnimator(
-                    EnumerableEx.Zip(isWindows10 ? AntennaEnabledIconsWin10 : AntennaEnabledIcons, FrameSpans,
+                    Enumerable.Zip(isWindows10 ? AntennaEnabledIconsWin10 : AntennaEnabledIcons, FrameSpans,
                         (icon, duration) => new Frame<Icon>(icon, duration)).ToArray(), threadPoolScheduler)
                     .Subscribe(icon =>
                     {

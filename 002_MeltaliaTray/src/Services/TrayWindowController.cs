@@ -6,7 +6,6 @@ using System.Reactive.Linq;
 using System.Windows;
 using Meltalia.Tray.Domain.Branding;
 using Meltalia.Tray.Domain.Feeds;
-using Meltalia.Tray.Infrastructure.Notifications;
 using Meltalia.Tray.Infrastructure.Services;
 using Meltalia.Tray.Services.Interfaces;
 using Meltalia.Tray.Utils.Autofac;
