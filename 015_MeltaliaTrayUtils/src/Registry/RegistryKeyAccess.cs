@@ -22,10 +22,10 @@ namespace Meltalia.Tray.Utils.Registry
             // The caller owns the returned key and should dispose it.
             try
             {
-                return Microsoft.Win32.Registry.CurrentUser
+                return (Microsoft.Win32.Registry.CurrentUser
                     .CreateSubKey(@"Software")
                     ?.CreateSubKey(@"Meltalia")
-                    ?.CreateSubKey(@"ValroDor")
+                    ?.CreateSubKey(@"ValroDor"))
                     .AsOption();
             }
             catch (SecurityException e)
@@ -56,12 +56,12 @@ namespace Meltalia.Tray.Utils.Registry
             {
                 // OpenSubKey with only a name opens read-only and never creates anything. A
                 // missing level yields null and ends the chain instead of throwing.
-                return Microsoft.Win32.Registry.LocalMachine
+                return (Microsoft.Win32.Registry.LocalMachine
                     .OpenSubKey(@"System")
                     ?.OpenSubKey(@"CurrentControlSet")
                     ?.OpenSubKey(@"Services")
                     ?.OpenSubKey(@"calvovio")
-                    ?.OpenSubKey(@"params")
+                    ?.OpenSubKey(@"params"))
                     .AsOption();
             }
             catch (SecurityException e)
@@ -82,10 +82,10 @@ namespace Meltalia.Tray.Utils.Registry
             {
                 // This key is read-only like the coordinator key. Storing or deleting values
                 // through it fails, and the helpers below only log that failure.
-                return Microsoft.Win32.Registry.LocalMachine
+                return (Microsoft.Win32.Registry.LocalMachine
                     .OpenSubKey(@"System")
                     ?.OpenSubKey(@"Meltalia")
-                    ?.OpenSubKey(@"ValroDor")
+                    ?.OpenSubKey(@"ValroDor"))
                     .AsOption();
             }
             catch (SecurityException e)
@@ -114,9 +114,9 @@ namespace Meltalia.Tray.Utils.Registry
             {
                 // Same create-or-open rules as the CurrentUser key, so the key comes back with
                 // write access.
-                return Microsoft.Win32.Registry.ClassesRoot
+                return (Microsoft.Win32.Registry.ClassesRoot
                     .CreateSubKey(@"Applications")
-                    ?.CreateSubKey(@"valrodor.exe")
+                    ?.CreateSubKey(@"valrodor.exe"))
                     .AsOption();
             }
             catch (SecurityException e)
