@@ -57,8 +57,8 @@ namespace Meltalia.Tray.Data.Operations {
         result.MergeFrom(data);
         return result;
       }
-      catch (InvalidOperationException ex) {
-        throw new DeserializationFailedException(typeof(T), ex.InnerException);
+      catch (InvalidProtocolBufferException ex) {
+        throw new DeserializationFailedException(typeof(T), ex);
       }
     }
   }

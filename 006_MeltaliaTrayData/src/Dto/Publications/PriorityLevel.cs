@@ -11,6 +11,9 @@ namespace Meltalia.Tray.Data.Dto.Publications
         Normal,
 
         [XmlEnum("urgent")]
-        Urgent
+        Urgent,
+
+        [XmlEnum("everyonePriorityLevel")]
+        EveryonePriorityLevel
     }
 }

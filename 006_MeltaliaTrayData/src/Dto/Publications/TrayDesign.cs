@@ -3,7 +3,7 @@ using System.Xml.Serialization;
 namespace Meltalia.Tray.Data.Dto.Publications
 {
     /// <summary>
-    /// Stored as "quicky" or "lightning"; any other text fails to deserialize.
+    /// Stored as the XmlEnum text; any other text fails to deserialize.
     /// </summary>
     public enum TrayDesign
     {
@@ -11,6 +11,21 @@ namespace Meltalia.Tray.Data.Dto.Publications
         Quicky,
 
         [XmlEnum("lightning")]
-        Lightning
+        Lightning,
+
+        [XmlEnum("custom")]
+        CUSTOM,
+
+        [XmlEnum("overall")]
+        OverAll,
+
+        [XmlEnum("designA")]
+        DesignA,
+
+        [XmlEnum("default")]
+        @default,
+
+        [XmlEnum("launchpad")]
+        Launchpad
     }
 }

@@ -38,6 +38,26 @@ namespace Meltalia.Tray.Data.Dto.Responses
 
         // The notification could not be shown to the user - doesn't count towards saturation
         [XmlEnum("notificationfailed")]
-        NotificationFailed
+        NotificationFailed,
+
+        // The user confirmed the notification
+        [XmlEnum("verifiedaccepted")]
+        VerifiedAccepted,
+
+        // Another campaign is being shown to the user
+        [XmlEnum("campaigninprogress")]
+        CampaignInProgress,
+
+        // The user did not respond in time
+        [XmlEnum("timeout")]
+        Timeout,
+
+        // The campaign could not be shown because of a configuration error
+        [XmlEnum("configerror")]
+        ConfigError,
+
+        // The campaign could not be retrieved
+        [XmlEnum("publicationretrievalfailed")]
+        PublicationRetrievalFailed
     }
 }
