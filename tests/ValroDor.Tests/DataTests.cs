@@ -1,0 +1,53 @@
+using System;
+using Google.Protobuf;
+using Meltalia.Tray.Data;
+using Meltalia.Tray.Data.Dto.Publications;
+using Meltalia.Tray.Data.Exceptions;
+using Xunit;
+using Definition = Meltalia.Tray.Data.Dto.Publications.Publication.Types.Definition;
+
+namespace ValroDor.Tests
+{
+    public class DataTests
+    {
+        private static readonly Meltalia.Tray.Data.Services.Interfaces.IDtoSerializer Serializer = DataServicesFactory.CreateDtoSerializer();
+
+        private static Definition NewDefinition(uint syntaxVersion) => new Definition
+        {
+            SyntaxVersion = syntaxVersion,
+            MainLanguage = "en",
+            Priority = "urgent",
+            Questions = { new Definition.Types.Question { Id = "q1", Type = "SingleAnswer", Options = { new Definition.Types.Option { Id = "a1", Value = -2 } } } }
+        };
+
+        private static Response NewResponse(uint syntaxVersion) => new Response
+        {
+            SyntaxVersion = syntaxVersion,
+            Status = "fully",
+            PublicationUuid = "pub-1",
+            QuestionAnswers = { new Response.Types.QuestionAnswers { QuestionId = "q1", Answers = { new Response.Types.QuestionAnswers.Types.Answer { Id = "a1" } } } }
+        };
+
+        [Fact]
+        public void DefinitionAndResponseSurviveSerialization()
+        {
+            var definition = NewDefinition(6);
+            var response = NewResponse(2);
+
+            Assert.Equal(definition, Serializer.DeserializeDefinition(Serializer.SerializeDefinition(definition)));
+            Assert.Equal(response, Serializer.DeserializeResponse(Serializer.SerializeResponse(response)));
+        }
+
+        [Fact]
+        public void WrongVersionOrCorruptBytesRaiseTheDataExceptions()
+        {
+            Assert.Throws<UnsupportedVersionException>(() => Serializer.DeserializeDefinition(Serializer.SerializeDefinition(NewDefinition(5))));
+            Assert.Throws<UnsupportedVersionException>(() => Serializer.DeserializeResponse(Serializer.SerializeResponse(NewResponse(1))));
+
+            var corrupt = ByteString.CopyFrom(0x0A, 0x10, 0x41);
+            var ex = Assert.Throws<DeserializationFailedException>(() => Serializer.DeserializeResponse(corrupt));
+            Assert.IsType<InvalidProtocolBufferException>(ex.InnerException);
+            Assert.Throws<DeserializationFailedException>(() => Serializer.DeserializeDefinition(corrupt));
+        }
+    }
+}
