@@ -1,6 +1,6 @@
 using Microsoft.Practices.Composite.Modularity;
 using Microsoft.Practices.Composite.Regions;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Meltalia.Tray.Infrastructure;
 using Meltalia.Tray.Publication.Services.Interfaces;
 using Meltalia.Tray.Publication.Views;

@@ -7,6 +7,7 @@ using System.Windows.Documents;
 using Microsoft.Practices.Composite.Presentation.Commands;
 using Meltalia.Tray.Domain.Markup;
 using static System.Linq.EnumerableEx;
+using TextElement = Meltalia.Tray.Domain.Markup.TextElement;
 
 namespace Meltalia.Tray.Publication.Converters
 {

@@ -19,8 +19,8 @@ namespace Meltalia.Tray.Publication.Presenters
         public static FinalMessageViewModel CreateFinalMessageViewModel(this PublicationDef publication, Action<Uri> openUri, Branding branding,
                         TrayDesign guiDesign, FinalLogo finalLogo)
         {
-            // Every value other than HideFinalLogo shows the powered-by mark.
-            var usePwRValbelia = finalLogo != FinalLogo.HideFinalLogo;
+            // Every value other than None shows the powered-by mark.
+            var usePwRValbelia = finalLogo != FinalLogo.None;
 
             return new FinalMessageViewModel(guiDesign)
             {

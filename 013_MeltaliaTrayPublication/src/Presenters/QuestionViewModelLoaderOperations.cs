@@ -6,12 +6,12 @@ using Meltalia.Tray.Data.Dto.Publications;
 using Meltalia.Tray.Domain.Branding;
 using Meltalia.Tray.Domain.Publications;
 using Meltalia.Tray.Domain.Services.Interfaces;
-using Meltalia.Tray.Publication.Utils;
 using Meltalia.Tray.Publication.ViewModels;
 using Meltalia.Tray.Utils.Options;
 using Color = System.Windows.Media.Color;
 using ColorConverter = System.Windows.Media.ColorConverter;
 using SolidColorBrush = System.Windows.Media.SolidColorBrush;
+using TriggerType = Meltalia.Tray.Domain.Publications.TriggerType;
 
 namespace Meltalia.Tray.Publication.Presenters
 {   

@@ -1,15 +1,11 @@
 using Meltalia.Tray.Data.Operations;
 using Meltalia.Tray.Data.Services.Interfaces;
 using Meltalia.Tray.Domain.Branding;
-using Meltalia.Tray.Domain.Directory;
-using Meltalia.Tray.Domain.Identity;
 using Meltalia.Tray.Infrastructure.Services;
 using Meltalia.Tray.Publication.Services.Interfaces;
 using Meltalia.Tray.Utils.Autofac;
 using Meltalia.Tray.Utils.Extensions;
 using Meltalia.Tray.Utils.Helpers;
-using Meltalia.Tray.Utils.Http;
-using Meltalia.Tray.Utils.Http.Interfaces;
 using Meltalia.Tray.Utils.Options;
 using Meltalia.Tray.Utils.Schedulers.Markers;
 using HttpStatusCode = System.Net.HttpStatusCode;

@@ -1,10 +1,7 @@
 using Meltalia.Tray.Data.Dto.Publications;
 using Meltalia.Tray.Data.Operations;
 using Meltalia.Tray.Data.Services.Interfaces;
-using Meltalia.Tray.Domain.Campaign;
 using Meltalia.Tray.Domain.Customization;
-using Meltalia.Tray.Domain.Directory;
-using Meltalia.Tray.Domain.Identity;
 using Meltalia.Tray.Domain.Publications;
 using Meltalia.Tray.Infrastructure.Services;
 using Meltalia.Tray.Mapping.Services.Interfaces;
@@ -12,11 +9,8 @@ using Meltalia.Tray.Publication.Services.Interfaces;
 using Meltalia.Tray.Utils.Autofac;
 using Meltalia.Tray.Utils.Extensions;
 using Meltalia.Tray.Utils.Helpers;
-using Meltalia.Tray.Utils.Http;
-using Meltalia.Tray.Utils.Http.Interfaces;
 using Meltalia.Tray.Utils.Options;
 using Meltalia.Tray.Utils.Schedulers.Markers;
-using Customization = Meltalia.Tray.Domain.Customization.Customization;
 using HttpStatusCode = System.Net.HttpStatusCode;
 
 namespace Meltalia.Tray.Publication.Services

@@ -63,6 +63,32 @@ namespace Meltalia.Tray.Publication.Services
         .Subscribe();
     }
     #endregion
+    #region IPublicationsLoader
+
+    public void StartLoadingPublications()
+    {
+      try
+      {
+        // The preview content is one campaign definition; it gets fake ids and is shown as an
+        // investigation, whose answers the feed routes to the responded publications.
+        new PubDetails
+          {
+            Definition = serializer.DeserializeDefinition(runtimeSettings.PreviewContent),
+            PublicationUuid = CreateFakeGuid(),
+            RequestUuid = CreateFakeGuid()
+          }
+          .CreatePublication(Domain.Publications.TriggerType.Investigation, mapper.MapPublicationFromDefinitionDto, ShowLoadFailure)
+          .WhenHasValue(PublishPublication)
+          .WhenEmpty(HandleLoadFailure);
+      }
+      catch (Exception exception)
+      {
+        log.Error(exception, "Failed to read preview content: {message}", exception.Message);
+        ShowLoadFailure(exception.Message, exception);
+        HandleLoadFailure();
+      }
+    }
+    #endregion
     #region IDisposable
 
     public void Dispose()

@@ -14,14 +14,14 @@ namespace Meltalia.Tray.Publication.Services
     {
       return Observable.Merge(
 
-        responsesObservable.Where(pub => pub.Response.Status == Data.Dto.Responses.ResponseStatus.Reported)
+        responsesObservable.Where(pub => pub.Response.Status == Data.Dto.Responses.ResponseStatus.Fully)
           .Select(_ => Unit.Default)
           .Take(1)
           .Do(_ => log.Debug("User did finish to reply campaign in preview mode."))
           .Concat(popupClosesObservable.Take(1))
           .TakeLast(1),
 
-        responsesObservable.Where(pub => pub.Response.Status == Data.Dto.Responses.ResponseStatus.NotReported)
+        responsesObservable.Where(pub => pub.Response.Status == Data.Dto.Responses.ResponseStatus.Declined)
           .Select(_ => Unit.Default)
           .Take(1)
           .Do(_ => log.Debug("User declined campaign in preview mode."))

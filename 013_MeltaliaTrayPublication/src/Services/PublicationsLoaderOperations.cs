@@ -13,6 +13,7 @@ using Meltalia.Tray.Utils.Options;
 
 using System.Reactive;
 using Meltalia.Tray.Domain.Responses;
+using TriggerType = Meltalia.Tray.Domain.Publications.TriggerType;
 
 namespace Meltalia.Tray.Publication.Services
 {

@@ -7,7 +7,6 @@ using NLog;
 using Meltalia.Tray.Coordinator.Services.Interfaces;
 using Meltalia.Tray.Data.Dto.Publications;
 using Meltalia.Tray.Data.Dto.Responses;
-using Meltalia.Tray.Domain.Branding.Extensions;
 using Meltalia.Tray.Domain.Feeds;
 using Meltalia.Tray.Domain.Publications;
 using Meltalia.Tray.Domain.Responses;
@@ -19,8 +18,6 @@ using Meltalia.Tray.Domain.Branding;
 using Meltalia.Tray.Utils;
 using Meltalia.Tray.Utils.Autofac;
 using Meltalia.Tray.Utils.Availability;
-using Meltalia.Tray.Utils.ImageUtilities;
-using Meltalia.Tray.Utils.Logging;
 using Meltalia.Tray.Utils.Options;
 using Meltalia.Tray.Utils.Schedulers.Markers;
 
@@ -93,20 +90,12 @@ namespace Meltalia.Tray.Publication.Services
                                                                                       }))
                                   .Select(p =>
                                           {
-                                              var mappedPublication = mapper.MapPublicationDefinition(p.pd, p.RequestUuid);
+                                              var mappedPublication = p.pd.CreatePublication(p.RequestUuid, Domain.Publications.TriggerType.Remediation, mapper.MapPublicationFromDefinitionDto);
                                               return mappedPublication;
                                           })
-                                  .SelectMany(p =>
-                                    {
-                                        if (p.HasValue)
-                                        {
-                                            // Branding and images are resolved in place before the
-                                            // definition is published, so subscribers see the
-                                            // final branding.
-                                            p.Value.Branding.ResolveImagesAndBranding(brandingLoader,  p.Value.PublicationId);
-                                        }
-                                        return Observable.Return(p);    
-                                    })
+                                  // Branding is resolved before the definition is published, so
+                                  // subscribers see the final branding.
+                                  .SelectMany(p => p.HasValue ? brandingLoader.ProcessBranding(p.Value).Select(_ => p) : Observable.Return(p))
                                   .Do(NotifyDefinition)
                                   .Subscribe(),
 
@@ -169,7 +158,7 @@ namespace Meltalia.Tray.Publication.Services
         /// </summary>
         private bool ResponseTypeFilter(Publication publication)
         {
-            var filter = publication.Response.Status == ResponseStatus.UserResponded ||
+            var filter = publication.Response.Status == ResponseStatus.Fully ||
                          publication.Response.Status == ResponseStatus.Timeout ||
                          publication.Response.Status == ResponseStatus.ConfigError ||
                          publication.Response.Status == ResponseStatus.PublicationRetrievalFailed ||

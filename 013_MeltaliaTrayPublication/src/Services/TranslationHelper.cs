@@ -25,7 +25,7 @@ namespace Meltalia.Tray.Publication.Services
 
         static bool IsValidTranslation(LanguageDto languageDto, string languageIdentifier)
         {
-            return languageDto.Id == languageIdentifier && (!languageDto.Status.HasValue || languageDto.Status == LanguageStatus.Enabled);
+            return languageDto.Id == languageIdentifier && (!languageDto.Status.HasValue || languageDto.Status == LanguageStatus.Valid);
         }
 
         static PublicationDef Translate(PublicationDef definition, Data.Dto.Publications.Publication.Types.Definition dto, string languageIdentifier)

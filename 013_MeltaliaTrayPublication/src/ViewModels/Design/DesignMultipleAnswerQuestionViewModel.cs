@@ -2,11 +2,11 @@ using System;
 using System.Linq;
 using System.Windows;
 using Microsoft.Practices.Composite.Presentation.Commands;
-using Meltalia.Tray.Publication.ViewModels.Question;
 using Meltalia.Tray.Data.Dto.Publications;
 using Meltalia.Tray.Domain.Branding;
 using Meltalia.Tray.Domain.Publications;
 using Meltalia.Tray.Domain.Services;
+using AnswerType = Meltalia.Tray.Domain.Publications.AnswerType;
 
 namespace Meltalia.Tray.Publication.ViewModels.Design
 {
@@ -25,7 +25,7 @@ namespace Meltalia.Tray.Publication.ViewModels.Design
                     new Answer("With a notification, like today", "1", "notification", "", null),
                     new Answer("By email", "2", "email", "", null),
                     new Answer("I don't want to receive any other question", "3", "none", "", null)
-                }, AnswerType.MultipleAnswers, new DelegateCommand<UserAnswerViewModel>(ua => MessageBox.Show(ua.Answers.Select(a => a.Id).Aggregate((s1, s2) => s1 + "/" + s2))), new TranslatableResourcesProvider().GetDefaultTranslatableResources(), Branding.Default, "Comment here...");
+                }, AnswerType.MultipleAnswer, new DelegateCommand<UserAnswerViewModel>(ua => MessageBox.Show(ua.Answers.Select(a => a.Id).Aggregate((s1, s2) => s1 + "/" + s2))), new TranslatableResourcesProvider().GetDefaultTranslatableResources(), Branding.Default, "Comment here...");
             // The sender name, title and texts are fixed sample strings. They only fill the layout
             // so it can be checked in the designer.
             EmitterName = "Anna Keller";

@@ -2,11 +2,11 @@ using System;
 using System.Linq;
 using System.Windows;
 using Microsoft.Practices.Composite.Presentation.Commands;
-using Meltalia.Tray.Publication.ViewModels.Question;
 using Meltalia.Tray.Data.Dto.Publications;
 using Meltalia.Tray.Domain.Branding;
 using Meltalia.Tray.Domain.Publications;
 using Meltalia.Tray.Domain.Services;
+using AnswerType = Meltalia.Tray.Domain.Publications.AnswerType;
 
 namespace Meltalia.Tray.Publication.ViewModels.Design
 {
@@ -35,7 +35,7 @@ namespace Meltalia.Tray.Publication.ViewModels.Design
                     new Answer("8", "8", "passive-8", "", null),
                     new Answer("9", "9", "promoter-9", "", null),
                     new Answer("10", "10", "promoter-10", "", null)
-                }, AnswerType.Nps, new DelegateCommand<UserAnswerViewModel>(ua => MessageBox.Show(ua.Answers.Select(a => a.Id).Aggregate((s1, s2) => s1 + "/" + s2))), new TranslatableResourcesProvider().GetDefaultTranslatableResources(), Branding.Default, "Comment here...");
+                }, AnswerType.NPS, new DelegateCommand<UserAnswerViewModel>(ua => MessageBox.Show(ua.Answers.Select(a => a.Id).Aggregate((s1, s2) => s1 + "/" + s2))), new TranslatableResourcesProvider().GetDefaultTranslatableResources(), Branding.Default, "Comment here...");
             // These are fixed sample strings for the designer and are identical to those in the
             // multiple-answer sample.
             EmitterName = "Anna Keller";

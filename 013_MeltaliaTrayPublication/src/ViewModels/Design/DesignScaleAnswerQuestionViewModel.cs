@@ -5,6 +5,7 @@ using Meltalia.Tray.Data.Dto.Publications;
 using Meltalia.Tray.Domain.Branding;
 using Meltalia.Tray.Domain.Publications;
 using Meltalia.Tray.Domain.Services;
+using AnswerType = Meltalia.Tray.Domain.Publications.AnswerType;
 #if DEBUG
 using System.Windows;
 #endif
@@ -36,7 +37,7 @@ namespace Meltalia.Tray.Publication.ViewModels.Design
                 new Answer("I don't want to receive any other question", "10", "none", "", null),
                 new Answer("I don't want to receive any other question", "11", "none", "", null),
                 new Answer("I don't want to receive any other question", "12", "none", "", null),
-            }, AnswerType.ScaleUnicast,
+            }, AnswerType.Scale,
                 new DelegateCommand<UserAnswerViewModel>(userAnswer => MessageBox.Show(userAnswer.Answers.Select(a => a.Id).Aggregate((s1, s2) => s1 + "/" + s2))),
                 new TranslatableResourcesProvider().GetDefaultTranslatableResources(), Meltalia.Tray.Domain.Branding.Branding.Default, "Comment here...");
 

@@ -5,6 +5,7 @@ using Meltalia.Tray.Data.Dto.Publications;
 using Meltalia.Tray.Domain.Branding;
 using Meltalia.Tray.Domain.Publications;
 using Meltalia.Tray.Domain.Services;
+using AnswerType = Meltalia.Tray.Domain.Publications.AnswerType;
 #if DEBUG
 using System.Windows;
 #endif

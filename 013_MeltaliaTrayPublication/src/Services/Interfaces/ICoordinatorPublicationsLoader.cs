@@ -1,0 +1,8 @@
+using System;
+
+namespace Meltalia.Tray.Publication.Services.Interfaces
+{
+    public interface ICoordinatorPublicationsLoader : IPublicationsLoader, IDisposable
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Meltalia.Tray.Publication.Services.Interfaces
+{
+    public interface IPreviewCustomizationManager : ICustomizationManager
+    {
+    }
+}
