@@ -1,4 +1,5 @@
 using Meltalia.Tray.Comm.Model;
+using Meltalia.Tray.Data.Exceptions;
 using NLog;
 using System;
 using System.Linq;
@@ -19,16 +20,17 @@ namespace Meltalia.Tray.Messages
         }
 
         /// <summary>
-        /// A single parsed value, or empty when parsing throws an XmlException, so one bad message
-        /// does not end the stream. Other exception types still propagate.
+        /// A single parsed value, or empty when parsing throws an XmlException or a
+        /// DeserializationFailedException, so one bad message does not end the stream. Other
+        /// exception types still propagate.
         /// </summary>
-        private static IObservable<T> ApplyMessageContentParser<T>(this IncomingMessage message, Func<EndpointProto.GenericMessage, T> parser, Action<XmlException, IncomingMessage> onException)
+        private static IObservable<T> ApplyMessageContentParser<T>(this IncomingMessage message, Func<EndpointProto.GenericMessage, T> parser, Action<Exception, IncomingMessage> onException)
         {
             try
             {
                 return Observable.Return(parser(message.ParsedMessage));
             }
-            catch (XmlException e)
+            catch (Exception e) when (e is XmlException || e is DeserializationFailedException)
             {
                 onException(e, message);
                 return Observable.Empty<T>();
@@ -39,7 +41,7 @@ namespace Meltalia.Tray.Messages
         /// Keeps only messages whose header type equals the given type, then parses each one.
         /// Messages that fail to parse are passed to onException and left out.
         /// </summary>
-        public static IObservable<T> Parse<T>(this IObservable<IncomingMessage> incomingMessages, string type, Func<EndpointProto.GenericMessage, T> parser, Action<XmlException, IncomingMessage> onException)
+        public static IObservable<T> Parse<T>(this IObservable<IncomingMessage> incomingMessages, string type, Func<EndpointProto.GenericMessage, T> parser, Action<Exception, IncomingMessage> onException)
         {
             return incomingMessages.Where(incoming => incoming.IncomingMessageHasType(type))
                                    .SelectMany(incoming => incoming.ApplyMessageContentParser(parser, onException));

@@ -5,7 +5,7 @@ namespace Meltalia.Tray.Messages
 {
     /// <summary>
     /// Turns the payload of a received message into its typed response object. These are used as
-    /// parsers with Parse, which catches only XmlException from deserialization.
+    /// parsers with Parse, which catches XmlException and DeserializationFailedException.
     /// </summary>
     public static class MessageParsers
     {

@@ -6,6 +6,8 @@ namespace Meltalia.Tray.Comm.Model
     public enum Service
     {
         Euf,
-        System
+        System,
+        Coordinator,
+        RaCoardinatorController
     }
 }

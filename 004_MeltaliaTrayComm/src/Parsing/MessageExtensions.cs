@@ -90,7 +90,7 @@ namespace Meltalia.Tray.Comm.Parsing
             log.Debug("Cheking version for message {version}",
                 new
                 {
-                    Id = message.Header.Deserialize<MessageInfo>().Id,
+                    Id = message.Payload.Deserialize<MessageInfo>().Id,
                     header.Service,
                     message.Version,
                     expected = header.Service == Service.Euf.ToString() ? MessagesConst.CurrentEufVersion : MessagesConst.CurrentSystemVersion

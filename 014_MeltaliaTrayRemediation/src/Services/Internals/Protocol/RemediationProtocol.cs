@@ -32,9 +32,10 @@ namespace Meltalia.Tray.Remediation.Services.Internals.Protocol
             // instance.
             userId = new Lazy<string>(() => userIdProvider().ToString());
             this.writeMessage = writeMessage;
-            // Only "show_def" messages are parsed; messages that fail to parse are logged and
+            // Only valid "show_def" messages are parsed; messages that fail to parse are logged and
             // skipped, so the stream carries on.
             incomingMessagesSubscription = incomingMessages
+                .Where(m => m.IsValid)
                 .Where(msg => msg.IncomingMessageHasType("show_def"))
                 .Parse("show_def", MessageParsers.ParseShowDef, LogParsingFailure)
                 .Do(m => LogReceivedMessage(m, "show_def"))
