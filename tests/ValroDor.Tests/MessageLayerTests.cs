@@ -159,7 +159,7 @@ namespace ValroDor.Tests
             }
         }
 
-        private static (InMemoryPipe, IObservable<IncomingMessage>) UnansweredRequest(int unanswered, int retryCount, IScheduler scheduler)
+        private static (InMemoryPipe, IObservable<Notification<IncomingMessage>>) UnansweredRequest(int unanswered, int retryCount, IScheduler scheduler)
         {
             var agent = new AgentProtocol(new CustomizationResponse.Types.Customization());
             var pipe = new InMemoryPipe(agent.Answer) { Unanswered = unanswered };
