@@ -22,6 +22,7 @@ namespace Agent
             public string RequestUuid;
             public ulong RequestTimestamp;
             public string BrandingUuid;
+            // None until the tray sends one: a response must carry a status the tray can parse.
             public Response Response;
         }
 
@@ -66,8 +67,7 @@ namespace Agent
                 Publication = publication,
                 RequestUuid = Guid.NewGuid().ToString(),
                 RequestTimestamp = (ulong)DateTimeOffset.UtcNow.ToUnixTimeSeconds(),
-                BrandingUuid = brandingUuid,
-                Response = new Response { SyntaxVersion = 2, PublicationUuid = publication.Uuid }
+                BrandingUuid = brandingUuid
             };
             lock (sync) campaigns.Add(campaign);
             return campaign.RequestUuid;
@@ -105,7 +105,7 @@ namespace Agent
                         PublicationUuid = c.Publication.Uuid,
                         RequestUuid = c.RequestUuid,
                         RequestTimestamp = c.RequestTimestamp,
-                        LastResponseStatus = c.Response.Status,
+                        LastResponseStatus = c.Response?.Status ?? "",
                         NumberOfQuestions = (uint)(c.Publication.Definition?.Questions.Count ?? 0),
                         Priority = c.Publication.Definition?.Priority ?? "",
                         Frequency = c.Publication.Definition?.Notification?.Frequency ?? ""
