@@ -9,6 +9,7 @@ using Meltalia.Tray.Infrastructure.Services;
 using Meltalia.Tray.Publication.Services.Interfaces;
 using Meltalia.Tray.Services;
 using Meltalia.Tray.Utils.Extensions;
+using Meltalia.Tray.Utils.Options;
 
 namespace Meltalia.Tray
 {
