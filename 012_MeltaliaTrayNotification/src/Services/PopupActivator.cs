@@ -1,3 +1,4 @@
+using System.Linq;
 using Meltalia.Tray.Domain.Feeds;
 using Meltalia.Tray.Domain.Prioritizer;
 using Meltalia.Tray.Domain.Publications;
@@ -47,12 +48,12 @@ namespace Meltalia.Tray.Notification.Services
             // even when no response is sent.
             doNotDisturbHelper.RegisterPublicationViewed(pub);
             // A publication that is already VerifiedAccepted or already has answers keeps its
-            // response. Only otherwise is it set to OK.
+            // response. Only otherwise is it set to Notified.
             if (pub.Response.Status == Data.Dto.Responses.ResponseStatus.VerifiedAccepted || !pub.Response.Answers.IsEmpty())
             {
                 return;
             }
-            feed.UpdateResponse(pub, Data.Dto.Responses.ResponseStatus.OK);
+            feed.UpdateResponse(pub, Data.Dto.Responses.ResponseStatus.Notified);
         }
 
         public void SendDeclinedResponse(Publication pub)

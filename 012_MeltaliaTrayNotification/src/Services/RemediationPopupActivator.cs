@@ -49,17 +49,17 @@ namespace Meltalia.Tray.Notification.Services
         {
             // Only a postponed answer also finishes the publication on the feed; declined and
             // notified answers leave it active.
-            SendResponseAndFinish(ResponseStatus.POSTPONED);
+            SendResponseAndFinish(ResponseStatus.Postponed);
         }
 
         public void SendDeclinedResponse(Publication pub)
         {
-            SendResponse(ResponseStatus.DECLINED);
+            SendResponse(ResponseStatus.Declined);
         }
 
         public void SendNotifiedResponse(Publication pub)
         {
-            SendResponse(ResponseStatus.NOTIFIED);
+            SendResponse(ResponseStatus.Notified);
         }
 
         private void SendResponseAndFinish(ResponseStatus status) {

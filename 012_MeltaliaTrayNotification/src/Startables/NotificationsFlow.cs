@@ -77,7 +77,7 @@ namespace Meltalia.Tray.Notification.Startables
 
         private IDisposable CreateNotificationsSubscription()
         {
-            // Coordinator notifications are rechecked for activity; device-cache ones pass through
+            // Coordinator notifications are rechecked for activity; remediation ones pass through
             // unchanged. ObserveOn moves to the dispatcher before TryToNotify because the
             // notifiers show UI. Unshown notifications go back to the feed for a retry.
             return publicationsFeed.NotificationObservable
@@ -89,7 +89,7 @@ namespace Meltalia.Tray.Notification.Startables
                     n.Notification.Text,
                     Image = n.Notification.Image != null
                 }))
-                .SelectMany(n => n.NotificationSource == NotificationSource.FromCoordinator ? FilterOutInactivePublication(n) : Observable.Return(n))
+                .SelectMany(n => n.NotificationSource == NotificationSource.Coordinator ? FilterOutInactivePublication(n) : Observable.Return(n))
                 .ObserveOn(dispatcher)
                 .Select(TryToNotify).Where(n => n.HasValue).Subscribe(n => publicationsFeed.OnNextRetryNotification(n.Value));
         }

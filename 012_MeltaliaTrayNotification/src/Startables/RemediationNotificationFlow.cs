@@ -1,4 +1,5 @@
 using System;
+using Autofac;
 using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using NLog;
@@ -20,9 +21,9 @@ namespace Meltalia.Tray.Notification.Startables
         public RemediationNotificationFlow(IRuntimeSettings runtimeSettings, IPublicationsFeed publicationsFeed)
         {
             this.publicationsFeed = publicationsFeed;
-            // Outside normal mode no subscription is made and subscriptions stays null, which
+            // Outside coordinator mode no subscription is made and subscriptions stays null, which
             // Dispose handles with ?.
-            if (runtimeSettings.Mode != RuntimeModes.Normal)
+            if (runtimeSettings.Mode != RuntimeModes.Coordinator)
             {
                 return;
             }
@@ -43,11 +44,11 @@ namespace Meltalia.Tray.Notification.Startables
 
         private IDisposable CreateRemediationSubscription()
         {
-            // Empty options are skipped. Each publication is marked as coming from the device
-            // cache, so NotificationsFlow skips the coordinator activity check for it.
+            // Empty options are skipped. Each publication is marked as coming from remediation,
+            // so NotificationsFlow skips the coordinator activity check for it.
             return publicationsFeed.RemediationObservable
                 .Where(p => p.HasValue)
-                .Select(p => PublicationNotificationFactories.CreateNotification(p.Value, NotificationSource.FromDeviceCache))
+                .Select(p => PublicationNotificationFactories.CreateNotification(p.Value, NotificationSource.Remediation))
                 .Subscribe(n => publicationsFeed.OnNextNotification(n));
         }
     }

@@ -9,7 +9,6 @@ using Meltalia.Tray.WinUtils.Brushes;
 using Meltalia.Tray.WinUtils.Extensions;
 using Microsoft.Practices.Composite.Presentation.Commands;
 using Meltalia.Tray.Utils;
-using Meltalia.Tray.Utils.Evaluations;
 using Meltalia.Tray.Utils.Options;
 using Meltalia.Tray.Domain.Publications;
 using Brush = System.Windows.Media.Brush;
