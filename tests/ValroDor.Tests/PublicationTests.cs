@@ -1,0 +1,227 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using System.Reactive;
+using System.Reactive.Concurrency;
+using System.Reactive.Linq;
+using System.Reactive.Subjects;
+using System.Security.Principal;
+using System.Threading;
+using Agent;
+using EndpointProto;
+using Google.Protobuf;
+using Meltalia.Tray.Coordinator;
+using Meltalia.Tray.Data;
+using Meltalia.Tray.Data.Dto.Publications;
+using Meltalia.Tray.Data.Operations;
+using Meltalia.Tray.Domain.Branding;
+using Meltalia.Tray.Domain.Customization;
+using Meltalia.Tray.Domain.Feeds;
+using Meltalia.Tray.Domain.Notifications;
+using Meltalia.Tray.Domain.Prioritizer;
+using Meltalia.Tray.Domain.Publications;
+using Meltalia.Tray.Domain.Responses;
+using Meltalia.Tray.Infrastructure.Services;
+using Meltalia.Tray.Mapping;
+using Meltalia.Tray.Messages;
+using Meltalia.Tray.Publication.Services;
+using Meltalia.Tray.Remediation;
+using Meltalia.Tray.Utils.Availability;
+using Meltalia.Tray.Utils.Options;
+using Meltalia.Tray.Utils.Schedulers;
+using Xunit;
+using Campaign = Meltalia.Tray.Data.Dto.Publications.Publication;
+using Definition = Meltalia.Tray.Data.Dto.Publications.Publication.Types.Definition;
+using Publication = Meltalia.Tray.Domain.Publications.Publication;
+using ResponseStatus = Meltalia.Tray.Data.Dto.Responses.ResponseStatus;
+using TriggerType = Meltalia.Tray.Domain.Publications.TriggerType;
+
+namespace ValroDor.Tests
+{
+    /// <summary>
+    /// Plays the tray's WPF side (icon, notifier, readiness), the preview's settings, the registry dates
+    /// store, and branding (its default look loads a WPF resource): campaigns keep the default look.
+    /// </summary>
+    internal class TrayStandIn : ITrayIcon, INotifier, INotificationReadinessProvider, IRuntimeSettings, IDatesStore, IBrandingLoader
+    {
+        private readonly Dictionary<string, DateTime> dates = new Dictionary<string, DateTime>();
+        public readonly Subject<Unit> Closed = new Subject<Unit>();
+        public readonly ReplaySubject<PublicationNotification> Notified = new ReplaySubject<PublicationNotification>();
+
+        public IObservable<Unit> TrayPopupOpened => Observable.Never<Unit>();
+        public IObservable<Unit> TrayPopupClosed => Closed;
+        public bool IsPopupOpen => false;
+        public bool IsBalloonOpen => false;
+        public void ShowPopup() { }
+        public void ClosePopup() => Closed.OnNext(Unit.Default);
+        public void ShowBalloon(string automationId, string header, string message, string action1Text, string action2Text, Action onBalloonActivated,
+                                Action onAction1, Action onAction2, Action onClose, int duration, Icon notificationIcon = null) { }
+        public bool Notify(PublicationNotification notification) { Notified.OnNext(notification); return true; }
+        public bool IsUserAcceptsNotifications => true;
+        public string PipeName => "";
+        public RuntimeModes Mode => RuntimeModes.Preview;
+        public ByteString PreviewContent { get; set; }
+        public Option<ByteString> CustomizationContent => Option.Empty<ByteString>();
+        public Option<ByteString> BrandingContent => Option.Empty<ByteString>();
+        public Option<NLog.LogLevel> LogLevel => Option.Empty<NLog.LogLevel>();
+        public void Store(string id, DateTime dateTime) => dates[id] = dateTime;
+        public Option<DateTime> Retrieve(string id) => dates.TryGetValue(id, out var date) ? date.AsOption() : Option.Empty<DateTime>();
+        public void KeepOnly(string[] ids) => dates.Keys.Except(ids).ToList().ForEach(id => dates.Remove(id));
+        public IObservable<Option<Publication>> ProcessBranding(Publication publication) => Observable.Return(publication.AsOption());
+    }
+
+    public class PublicationTests
+    {
+        private const string Sid = "S-1-5-21-1004336348-1177238915-682003330-1001";
+        private static readonly Func<SecurityIdentifier> UserId = () => new SecurityIdentifier(Sid);
+        private static readonly TimeSpan Patience = TimeSpan.FromSeconds(10);
+
+        private readonly AgentProtocol agent = new AgentProtocol(new CustomizationResponse.Types.Customization());
+        private readonly TrayStandIn tray = new TrayStandIn();
+        private readonly IPublicationsFeed feed = new PublicationsFeed();
+
+        private static T Get<T>(IObservable<T> observable) => observable.Timeout(Patience).Wait();
+
+        private static Definition Definition(string priority, int questions) => new Definition
+        {
+            SyntaxVersion = 6,
+            Priority = priority,
+            TrayDesign = "default",
+            Emitter = new Definition.Types.Emitter { Name = "Ann", Title = "IT", Picture = "" },
+            Notification = new Definition.Types.Notification { Subject = "A question", Frequency = "daily", Duration = "30" },
+            Questions =
+            {
+                Enumerable.Range(1, questions).Select(i => new Definition.Types.Question
+                {
+                    Id = "q" + i, Label = "question-" + i, Body = "How is your computer?", Type = "SingleAnswer",
+                    Options = { new Definition.Types.Option { Id = "a1", Label = "fine", Caption = "Fine" } }
+                })
+            }
+        };
+
+        private static Publication Answered(Publication publication) =>
+            publication.AddResponseAnswer(new UserAnswer("q1", new[] { new UserAnswerItem("a1") }, ""));
+
+        /// <summary>
+        /// A campaign the user postponed before: the agent holds a response for it, so its details carry one.
+        /// </summary>
+        private string HoldPostponed(string uuid, string priority, int questions = 1)
+        {
+            var requestUuid = agent.AddPublication(new Campaign { Uuid = uuid, Definition = Definition(priority, questions) });
+            agent.Answer(new GenericMessage
+            {
+                Version = 1,
+                Header = new Header { Service = "euf", Type = "pub_resp" }.ToByteString(),
+                Payload = new PubResp { RequestUuid = requestUuid, Response = new Meltalia.Tray.Data.Dto.Publications.Response { SyntaxVersion = 2, Status = "postponed", PublicationUuid = uuid } }.ToByteString()
+            });
+            return requestUuid;
+        }
+
+        private CoordinatorPublicationsLoader StartCoordinatorLoader()
+        {
+            var coordinator = CoordinatorServiceFactory.CreateCoordinatorService(new InMemoryPipe(agent.Answer), UserId, new MessagesManager());
+            var doNotDisturb = new DoNotDisturbHelper(tray, new CurrentTimeProvider(), new CustomizationProvider());
+            var loader = new CoordinatorPublicationsLoader(coordinator, MappingServicesFactory.CreateModelsMapper(), feed, new SchedulerAdapter(new HistoricalScheduler()),
+                                                           new PriorityController(doNotDisturb), doNotDisturb, tray, tray);
+            loader.StartLoadingPublications();
+            return loader;
+        }
+
+        [Fact]
+        public void CoordinatorAnnouncesTheUrgentCampaign()
+        {
+            var counts = feed.PubListCountObservable.Replay();
+            var notifications = feed.NotificationObservable.Replay();
+            using (counts.Connect())
+            using (notifications.Connect())
+            {
+                HoldPostponed("p1", "normal");
+                var urgent = HoldPostponed("p2", "urgent");
+                HoldPostponed("p3", "urgent", 0);
+                using (StartCoordinatorLoader())
+                {
+                    var notification = Get(notifications.Take(1));
+                    Assert.Equal(("p2", urgent, NotificationSource.Coordinator, "A question"),
+                                 (notification.Publication.PublicationId, notification.Publication.RequestId, notification.NotificationSource, notification.Notification.Text.Trim()));
+                    Assert.Equal(2, Get(counts.Take(1)));
+                }
+            }
+        }
+
+        [Fact]
+        public void AnsweredCampaignGoesBackAsPubRespWithItsAnswers()
+        {
+            var notifications = feed.NotificationObservable.Replay();
+            using (notifications.Connect())
+            {
+                var requestUuid = HoldPostponed("p1", "normal");
+                using (StartCoordinatorLoader())
+                {
+                    feed.OnNextResponse(Answered(Get(notifications.Take(1)).Publication));
+                    Assert.True(SpinWait.SpinUntil(() => agent.Responses.Count == 2, Patience));
+                    var sent = agent.Responses[1];
+                    var answer = sent.Response.QuestionAnswers.Single();
+                    Assert.Equal((requestUuid, "fully", "q1", "a1", ""), (sent.RequestUuid, sent.Response.Status, answer.QuestionId, answer.Answers.Single().Id, answer.Comment));
+                }
+            }
+        }
+
+        [Fact]
+        public void ShowDefIsShownAndItsAnswerReturnsOnTheRemediationPipe()
+        {
+            var requestUuid = agent.AddPublication(new Campaign { Uuid = "p1", Definition = Definition("normal", 1) });
+            var coordinatorPipe = new InMemoryPipe(agent.Answer);
+            var remediationPipe = new InMemoryPipe(_ => null);
+            var remediations = feed.RemediationObservable.Replay();
+            using (remediations.Connect())
+            using (new RemediationRequestHandler(RemediationServiceFactory.CreateCoordinatorService(remediationPipe, UserId),
+                                                 CoordinatorServiceFactory.CreateCoordinatorService(coordinatorPipe, UserId, new MessagesManager()),
+                                                 MappingServicesFactory.CreateModelsMapper(), feed, tray, new SchedulerAdapter(Scheduler.Default), tray, tray))
+            {
+                remediationPipe.Push(agent.ShowDefinition(Sid, "p1", false));
+                var shown = Get(remediations.Take(1)).Value;
+                Assert.Equal("get_pub_def", coordinatorPipe.Written.Single().Header.Deserialize<Header>().Type);
+                Assert.Equal((requestUuid, TriggerType.Remediation), (shown.RequestId, shown.Trigger));
+
+                feed.OnNextResponse(Answered(shown));
+                Assert.True(SpinWait.SpinUntil(() => remediationPipe.WriteCount == 1, Patience));
+                var written = remediationPipe.Written.Single();
+                var sent = written.Payload.Deserialize<PubResp>();
+                Assert.Equal(("pub_resp", requestUuid, "fully", "question-1", "fine"),
+                             (written.Header.Deserialize<Header>().Type, sent.RequestUuid, sent.Response.Status,
+                              sent.Response.QuestionAnswers.Single().QuestionId, sent.Response.QuestionAnswers.Single().Answers.Single().Id));
+            }
+        }
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void PreviewContentIsAnnouncedAndThePreviewEndsOnceAnswered(bool declined)
+        {
+            tray.PreviewContent = Definition("normal", 1).ToByteString();
+            var loader = new PreviewPublicationsLoader(feed, tray, MappingServicesFactory.CreateModelsMapper(), DataServicesFactory.CreateDtoSerializer(),
+                                                       tray, tray, new SchedulerAdapter(Scheduler.Immediate));
+            loader.StartLoadingPublications();
+            var notification = Get(tray.Notified.Take(1));
+            Assert.Equal((NotificationSource.Preview, TriggerType.Investigation), (notification.NotificationSource, notification.Publication.Trigger));
+            // Ending the preview shuts the WPF application down, which Mono cannot load: the loader's own
+            // subscription is dropped and the same end condition is watched here.
+            loader.Dispose();
+
+            var ended = false;
+            using (PreviewPublicationsLoaderOperations.CreatePreviewShutDownObservable(feed.RespondedPublicationsObservable, tray.TrayPopupClosed)
+                                                      .Subscribe(_ => { }, () => ended = true))
+            {
+                if (declined)
+                    feed.UpdateResponse(notification.Publication, ResponseStatus.Declined);
+                else
+                    feed.OnNextResponse(Answered(notification.Publication));
+                // A declined campaign ends the preview at once; an answered one once its final message is closed.
+                Assert.Equal(declined, ended);
+                tray.ClosePopup();
+                Assert.True(ended);
+            }
+        }
+    }
+}
