@@ -103,20 +103,8 @@ namespace ValroDor.Tests
         private static Publication Answered(Publication publication) =>
             publication.AddResponseAnswer(new UserAnswer("q1", new[] { new UserAnswerItem("a1") }, ""));
 
-        /// <summary>
-        /// A campaign the user postponed before: the agent holds a response for it, so its details carry one.
-        /// </summary>
-        private string HoldPostponed(string uuid, string priority, int questions = 1)
-        {
-            var requestUuid = agent.AddPublication(new Campaign { Uuid = uuid, Definition = Definition(priority, questions) });
-            agent.Answer(new GenericMessage
-            {
-                Version = 1,
-                Header = new Header { Service = "euf", Type = "pub_resp" }.ToByteString(),
-                Payload = new PubResp { RequestUuid = requestUuid, Response = new Meltalia.Tray.Data.Dto.Publications.Response { SyntaxVersion = 2, Status = "postponed", PublicationUuid = uuid } }.ToByteString()
-            });
-            return requestUuid;
-        }
+        private string Hold(string uuid, string priority, int questions = 1) =>
+            agent.AddPublication(new Campaign { Uuid = uuid, Definition = Definition(priority, questions) });
 
         private CoordinatorPublicationsLoader StartCoordinatorLoader()
         {
@@ -129,22 +117,24 @@ namespace ValroDor.Tests
         }
 
         [Fact]
-        public void CoordinatorAnnouncesTheUrgentCampaign()
+        public void CoordinatorAnnouncesTheUrgentCampaignAndDelaysTheOther()
         {
             var counts = feed.PubListCountObservable.Replay();
             var notifications = feed.NotificationObservable.Replay();
             using (counts.Connect())
             using (notifications.Connect())
             {
-                HoldPostponed("p1", "normal");
-                var urgent = HoldPostponed("p2", "urgent");
-                HoldPostponed("p3", "urgent", 0);
+                var delayed = Hold("p1", "normal");
+                var urgent = Hold("p2", "urgent");
+                Hold("p3", "urgent", 0);
                 using (StartCoordinatorLoader())
                 {
                     var notification = Get(notifications.Take(1));
                     Assert.Equal(("p2", urgent, NotificationSource.Coordinator, "A question"),
                                  (notification.Publication.PublicationId, notification.Publication.RequestId, notification.NotificationSource, notification.Notification.Text.Trim()));
                     Assert.Equal(2, Get(counts.Take(1)));
+                    Assert.True(SpinWait.SpinUntil(() => agent.Responses.Count == 1, Patience));
+                    Assert.Equal((delayed, "p1", "delayed"), (agent.Responses[0].RequestUuid, agent.Responses[0].Response.PublicationUuid, agent.Responses[0].Response.Status));
                 }
             }
         }
@@ -155,12 +145,12 @@ namespace ValroDor.Tests
             var notifications = feed.NotificationObservable.Replay();
             using (notifications.Connect())
             {
-                var requestUuid = HoldPostponed("p1", "normal");
+                var requestUuid = Hold("p1", "normal");
                 using (StartCoordinatorLoader())
                 {
                     feed.OnNextResponse(Answered(Get(notifications.Take(1)).Publication));
-                    Assert.True(SpinWait.SpinUntil(() => agent.Responses.Count == 2, Patience));
-                    var sent = agent.Responses[1];
+                    Assert.True(SpinWait.SpinUntil(() => agent.Responses.Count == 1, Patience));
+                    var sent = agent.Responses[0];
                     var answer = sent.Response.QuestionAnswers.Single();
                     Assert.Equal((requestUuid, "fully", "q1", "a1", ""), (sent.RequestUuid, sent.Response.Status, answer.QuestionId, answer.Answers.Single().Id, answer.Comment));
                 }
@@ -170,7 +160,7 @@ namespace ValroDor.Tests
         [Fact]
         public void ShowDefIsShownAndItsAnswerReturnsOnTheRemediationPipe()
         {
-            var requestUuid = agent.AddPublication(new Campaign { Uuid = "p1", Definition = Definition("normal", 1) });
+            var requestUuid = Hold("p1", "normal");
             var coordinatorPipe = new InMemoryPipe(agent.Answer);
             var remediationPipe = new InMemoryPipe(_ => null);
             var remediations = feed.RemediationObservable.Replay();
