@@ -1,5 +1,7 @@
 using System;
+using EndpointProto;
 using Google.Protobuf;
+using Meltalia.Tray.Comm.Parsing;
 using Meltalia.Tray.Data;
 using Meltalia.Tray.Data.Dto.Publications;
 using Meltalia.Tray.Data.Exceptions;
@@ -48,6 +50,25 @@ namespace ValroDor.Tests
             var ex = Assert.Throws<DeserializationFailedException>(() => Serializer.DeserializeResponse(corrupt));
             Assert.IsType<InvalidProtocolBufferException>(ex.InnerException);
             Assert.Throws<DeserializationFailedException>(() => Serializer.DeserializeDefinition(corrupt));
+        }
+    
+        [Fact]
+        public void GenericMessageParsesIntoIncomingMessage()
+        {
+            var payload = new GetPubList { UserSid = "S-1-5-21-1", Id = "req-1" }.ToByteString();
+            GenericMessage Message(uint version) => new GenericMessage { Version = version, Header = new Header { Service = "euf", Type = "get_pub_list" }.ToByteString(), Payload = payload };
+
+            var valid = Message(1).ToByteString().ParseMessage();
+            Assert.True(valid.IsValid);
+            Assert.Equal(("get_pub_list", "req-1", "S-1-5-21-1"), (valid.Header.Type, valid.Id, valid.UserSid));
+
+            var wrongVersion = Message(7).ToByteString().ParseMessage();
+            Assert.False(wrongVersion.IsValid);
+            Assert.Equal("Invalid version", wrongVersion.ParsingFailure);
+
+            var corrupt = ByteString.CopyFrom(0x12, 0x10, 0x41).ParseMessage();
+            Assert.False(corrupt.IsValid);
+            Assert.StartsWith("Deserialization failed", corrupt.ParsingFailure);
         }
     }
 }
