@@ -187,8 +187,7 @@ namespace Meltalia.Tray.Services
 
         protected override void SetToEnabled()
         {
-            // The icon is collapsed here and not made visible again in this class.
-            TaskbarIcon.Visibility = Visibility.Collapsed;
+            TaskbarIcon.Visibility = Visibility.Visible;
             // Assigning to the SerialDisposable disposes the previous animation, so only one
             // animator ever updates the icon.
             iconAnimation.Disposable =
@@ -204,7 +203,7 @@ namespace Meltalia.Tray.Services
 
         protected override void SetToDisabled()
         {
-            TaskbarIcon.Visibility = Visibility.Collapsed;
+            TaskbarIcon.Visibility = Visibility.Visible;
             // Replacing the disposable stops any running animation before the static icon is set,
             // so a late frame cannot overwrite it.
             iconAnimation.Disposable = Disposable.Empty;
