@@ -89,6 +89,8 @@ namespace ValroDor.Tests
             scheduler.AdvanceBy(TimeSpan.FromMilliseconds(1));
             presenter.Status = ResponseStatus.Declined.AsOption();
             presenter.PopupClosedSubject.OnNext(Unit.Default);
+            // The popup, reopened from the icon after the decline, closes again.
+            presenter.PopupClosedSubject.OnNext(Unit.Default);
 
             Assert.Equal(new[] { "q1" }, presenter.LoadedQuestions);
             Assert.Equal("Declined", string.Join(",", responded));

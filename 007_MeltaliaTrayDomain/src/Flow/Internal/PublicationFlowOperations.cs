@@ -218,8 +218,9 @@ namespace Meltalia.Tray.Domain.Flow.Internal
 
         private void OnPopupClosed()
         {
-            // Status is reported only when the presenter has one.
-            presenter.Status.Do(status =>
+            // Status is reported only when the presenter has one and a publication is shown: after a
+            // decline clears it, the popup may still be opened and closed again.
+            presenter.Status.Where(_ => currentPublication != null).Do(status =>
             {
                 presenter.UpdateStatus(currentPublication, status);
                 publicationsFeed.OnNextPublicationFinished();
