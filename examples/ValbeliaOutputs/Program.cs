@@ -53,7 +53,7 @@ namespace ValbeliaOutputs
         /// <summary>
         /// The messages carry no length prefix, so one message ends once its value has been read.
         /// </summary>
-        private static RemoteActionOutput ReadOutput(CodedInputStream input)
+        internal static RemoteActionOutput ReadOutput(CodedInputStream input)
         {
             var output = new RemoteActionOutput();
             while (output.Value == null)

@@ -9,27 +9,7 @@ namespace ValroDor.Tests
 {
     public class ValbeliaTests
     {
-        // Valbelia sends raw RemoteActionOutput messages with no length prefix: a message ends once its value is read.
-        private static RemoteActionOutput ReadOutput(CodedInputStream input)
-        {
-            var output = new RemoteActionOutput();
-            while (output.Value == null)
-            {
-                var tag = input.ReadTag();
-                if (WireFormat.GetTagFieldNumber(tag) == 1)
-                {
-                    output.Name = input.ReadString();
-                }
-                else
-                {
-                    output.Value = new ActionResponse.Types.Value();
-                    input.ReadMessage(output.Value);
-                }
-            }
-
-            return output;
-        }
-
+        // Valbelia sends raw RemoteActionOutput messages with no length prefix: the example's reader, which plays the agent, splits them.
         [Fact(Timeout = 20000)]
         public async Task TypedOutputsArriveDecodedOnThePipe()
         {
@@ -39,7 +19,7 @@ namespace ValroDor.Tests
                 await Task.Run(() => Valbelia.WriteOutputString("text", new string('x', 1100)));
                 await connected;
                 var input = new CodedInputStream(server);
-                Task<RemoteActionOutput> Next() => Task.Run(() => ReadOutput(input));
+                Task<RemoteActionOutput> Next() => Task.Run(() => ValbeliaOutputs.Program.ReadOutput(input));
 
                 var text = await Next();
                 Assert.Equal("text", text.Name);
