@@ -48,11 +48,11 @@ namespace Meltalia.Tray.Publication.ViewModels
         public SolidColorBrush AccentColor { get; }
 
         /// <summary>
-        /// The label of the comment box; null when the question asks for no comment.
+        /// The label of the comment box; null or empty when the question asks for no comment.
         /// </summary>
         public string CommentText { get; }
 
-        public bool HasComment => CommentText != null;
+        public bool HasComment => !string.IsNullOrEmpty(CommentText);
 
         /// <summary>
         /// Never null: the response mapping rejects a null comment.
@@ -82,8 +82,9 @@ namespace Meltalia.Tray.Publication.ViewModels
 
         private void SendAnswer(Answer[] answers)
         {
-            // Once an answer is on its way, further clicks during the transition are ignored.
-            if (IsTransitioning)
+            // Once an answer is on its way, further clicks during the transition are ignored;
+            // a multiple answer confirmed with no option selected sends nothing.
+            if (IsTransitioning || answers.Length == 0)
             {
                 return;
             }
