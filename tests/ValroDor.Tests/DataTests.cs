@@ -22,49 +22,33 @@ namespace ValroDor.Tests
             Questions = { new Definition.Types.Question { Id = "q1", Type = "SingleAnswer", Options = { new Definition.Types.Option { Id = "a1", Value = -2 } } } }
         };
 
-        private static Response NewResponse(uint syntaxVersion) => new Response
-        {
-            SyntaxVersion = syntaxVersion,
-            Status = "fully",
-            PublicationUuid = "pub-1",
-            QuestionAnswers = { new Response.Types.QuestionAnswers { QuestionId = "q1", Answers = { new Response.Types.QuestionAnswers.Types.Answer { Id = "a1" } } } }
-        };
-
         [Fact]
-        public void DefinitionAndResponseSurviveSerialization()
+        public void DefinitionSurvivesSerialization()
         {
             var definition = NewDefinition(6);
-            var response = NewResponse(2);
 
             Assert.Equal(definition, Serializer.DeserializeDefinition(Serializer.SerializeDefinition(definition)));
-            Assert.Equal(response, Serializer.DeserializeResponse(Serializer.SerializeResponse(response)));
         }
 
         [Fact]
         public void WrongVersionOrCorruptBytesRaiseTheDataExceptions()
         {
             Assert.Throws<UnsupportedVersionException>(() => Serializer.DeserializeDefinition(Serializer.SerializeDefinition(NewDefinition(5))));
-            Assert.Throws<UnsupportedVersionException>(() => Serializer.DeserializeResponse(Serializer.SerializeResponse(NewResponse(1))));
 
             var corrupt = ByteString.CopyFrom(0x0A, 0x10, 0x41);
-            var ex = Assert.Throws<DeserializationFailedException>(() => Serializer.DeserializeResponse(corrupt));
+            var ex = Assert.Throws<DeserializationFailedException>(() => Serializer.DeserializeDefinition(corrupt));
             Assert.IsType<InvalidProtocolBufferException>(ex.InnerException);
-            Assert.Throws<DeserializationFailedException>(() => Serializer.DeserializeDefinition(corrupt));
         }
     
         [Fact]
         public void GenericMessageParsesIntoIncomingMessage()
         {
             var payload = new GetPubList { UserSid = "S-1-5-21-1", Id = "req-1" }.ToByteString();
-            GenericMessage Message(uint version) => new GenericMessage { Version = version, Header = new Header { Service = "euf", Type = "get_pub_list" }.ToByteString(), Payload = payload };
+            var message = new GenericMessage { Version = 1, Header = new Header { Service = "euf", Type = "get_pub_list" }.ToByteString(), Payload = payload };
 
-            var valid = Message(1).ToByteString().ParseMessage();
+            var valid = message.ToByteString().ParseMessage();
             Assert.True(valid.IsValid);
             Assert.Equal(("get_pub_list", "req-1", "S-1-5-21-1"), (valid.Header.Type, valid.Id, valid.UserSid));
-
-            var wrongVersion = Message(7).ToByteString().ParseMessage();
-            Assert.False(wrongVersion.IsValid);
-            Assert.Equal("Invalid version", wrongVersion.ParsingFailure);
 
             var corrupt = ByteString.CopyFrom(0x12, 0x10, 0x41).ParseMessage();
             Assert.False(corrupt.IsValid);

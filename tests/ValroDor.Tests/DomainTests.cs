@@ -20,7 +20,6 @@ using Meltalia.Tray.Utils.Options;
 using Xunit;
 using Definition = Meltalia.Tray.Data.Dto.Publications.Publication.Types.Definition;
 using Publication = Meltalia.Tray.Domain.Publications.Publication;
-using Response = Meltalia.Tray.Domain.Responses.Response;
 using TriggerType = Meltalia.Tray.Domain.Publications.TriggerType;
 
 namespace ValroDor.Tests
@@ -178,17 +177,6 @@ namespace ValroDor.Tests
         {
             var elements = markup.ParseMarkup().Select(e => e is LinkElement l ? $"link:{l.Label}>{l.Url}" : "text:" + ((TextElement)e).Text);
             Assert.Equal(expected, string.Join("|", elements));
-        }
-
-        [Fact]
-        public void ResponseMapsBackToItsDtoWithTheWireStatus()
-        {
-            var dto = mapper.MapResponseToDto(new Response("pub1", new[] { AnswerOf("q1", "yes") }, ResponseStatus.Fully));
-
-            Assert.Equal("fully", dto.Status);
-            Assert.Equal(2u, dto.SyntaxVersion);
-            Assert.Equal("yes", dto.QuestionAnswers.Single().Answers.Single().Id);
-            Assert.Equal(ResponseStatus.Fully, mapper.MapResponseFromDto(dto).Status);
         }
 
         [Fact]

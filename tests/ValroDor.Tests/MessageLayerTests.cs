@@ -19,7 +19,6 @@ using Meltalia.Tray.Coordinator.Services.Interfaces;
 using Meltalia.Tray.Data.Dto.Publications;
 using Meltalia.Tray.Data.Operations;
 using Meltalia.Tray.Messages;
-using Meltalia.Tray.Remediation;
 using Xunit;
 
 namespace ValroDor.Tests
@@ -32,6 +31,7 @@ namespace ValroDor.Tests
     {
         private readonly Func<GenericMessage, GenericMessage> otherSide;
         private readonly Subject<IncomingMessage> incoming = new Subject<IncomingMessage>();
+        private readonly Subject<Unit> lost = new Subject<Unit>();
         public readonly List<GenericMessage> Written = new List<GenericMessage>();
         /// <summary>How many of the first writes the other side leaves unanswered.</summary>
         public int Unanswered;
@@ -41,7 +41,8 @@ namespace ValroDor.Tests
         public void Connect(string target) { }
         public void Start(string pipeName) { }
         public IObservable<IncomingMessage> Incoming => incoming;
-        public IObservable<Unit> ConnectionLost => Observable.Never<Unit>();
+        public IObservable<Unit> ConnectionLost => lost;
+        public void Close() => lost.OnNext(Unit.Default);
         public void Dispose() { }
 
         public IObservable<Unit> Write(GenericMessage message) => Observable.Create<Unit>(o =>
@@ -99,7 +100,7 @@ namespace ValroDor.Tests
         [Fact]
         public void EachRequestGetsItsTypedReply()
         {
-            var (agent, _, coordinator) = Coordinator();
+            var (agent, pipe, coordinator) = Coordinator();
             var campaign = Campaign("p1");
             var requestUuid = agent.AddPublication(campaign, "b1");
             agent.AddBranding(new EngageBranding { SyntaxVersion = 2, Uuid = "b1", AccentColor = "#123456" });
@@ -115,6 +116,12 @@ namespace ValroDor.Tests
             var ack = Get(coordinator.SendPublicationResponse(requestUuid, new Response { SyntaxVersion = 2, Status = "fully", PublicationUuid = "p1" }));
             Assert.Equal(("p1", requestUuid), (ack.PublicationUuid, ack.RequestUuid));
             Assert.Equal("fully", agent.Responses.Single().Response.Status);
+
+            // The same ack again finds no request waiting for its id: it surfaces as a change.
+            PubRespAck changed = null;
+            using (coordinator.PublicationChangedObservable.Subscribe(a => changed = a))
+                pipe.Push(agent.Answer(pipe.Written.Last()));
+            Assert.Equal(ack, changed);
         }
 
         [Fact]
@@ -192,30 +199,6 @@ namespace ValroDor.Tests
             scheduler.AdvanceBy(TimeSpan.FromMinutes(1));
             Assert.IsType<TimeoutException>(Get(reply.Take(1)).Exception);
             Assert.Equal(5, pipe.WriteCount);
-        }
-
-        [Fact]
-        public void ShowDefSurfacesAndItsResponseGoesBack()
-        {
-            var agent = new AgentProtocol(new CustomizationResponse.Types.Customization());
-            var requestUuid = agent.AddPublication(Campaign("p3"));
-            var pipe = new InMemoryPipe(_ => null);
-            var remediation = RemediationServiceFactory.CreateCoordinatorService(pipe, UserId);
-            var shown = remediation.ShowDefinitionObservable.Replay();
-            using (shown.Connect())
-            {
-                var invalid = agent.ShowDefinition(Sid, "p3", false);
-                invalid.Version = 2;
-                pipe.Push(invalid);
-                pipe.Push(agent.ShowDefinition(Sid, "p3", false));
-                var showDef = Get(shown.Take(1));
-                Assert.Equal(("p3", requestUuid), (showDef.PublicationUuid, showDef.RequestUuid));
-
-                Get(remediation.SendResponse(showDef.RequestUuid, new Response { SyntaxVersion = 2, Status = "fully", PublicationUuid = "p3" }));
-                var written = pipe.Written.Single();
-                var response = written.Payload.Deserialize<PubResp>();
-                Assert.Equal(("pub_resp", requestUuid, Sid, "fully"), (written.Header.Deserialize<Header>().Type, response.RequestUuid, response.UserSid, response.Response.Status));
-            }
         }
     }
 }

@@ -5,17 +5,26 @@ using System.Reactive;
 using System.Reactive.Concurrency;
 using System.Reactive.Linq;
 using System.Reflection;
+using System.Security.Principal;
+using System.Threading;
+using Agent;
 using Autofac;
 using Google.Protobuf;
+using Meltalia.Tray.Coordinator;
 using Meltalia.Tray.Coordinator.Services.Interfaces;
 using Meltalia.Tray.Data.Dto.Responses;
+using Meltalia.Tray.Data.Operations;
 using Meltalia.Tray.Domain.Feeds;
 using Meltalia.Tray.Domain.Notifications;
 using Meltalia.Tray.Domain.Prioritizer;
 using Meltalia.Tray.Domain.Publications;
 using Meltalia.Tray.Domain.Responses;
 using Meltalia.Tray.Infrastructure.Services;
+using Meltalia.Tray.Mapping;
+using Meltalia.Tray.Messages;
 using Meltalia.Tray.Notification;
+using Meltalia.Tray.Publication.Services;
+using Meltalia.Tray.Remediation;
 using Meltalia.Tray.Utils.Autofac;
 using Meltalia.Tray.Utils.Availability;
 using Meltalia.Tray.Utils.Options;
@@ -23,12 +32,17 @@ using Meltalia.Tray.Utils.Schedulers;
 using Meltalia.Tray.Utils.Schedulers.Markers;
 using NLog;
 using Xunit;
+using Definition = Meltalia.Tray.Data.Dto.Publications.Publication.Types.Definition;
 using Dto = Meltalia.Tray.Data.Dto.Publications;
 
 namespace ValroDor.Tests
 {
     public class NotificationTests
     {
+        private const string Sid = "S-1-5-21-1004336348-1177238915-682003330-1001";
+        private static readonly Func<SecurityIdentifier> UserId = () => new SecurityIdentifier(Sid);
+        private static readonly TimeSpan Patience = TimeSpan.FromSeconds(10);
+
         [Fact]
         public void CoordinatorNotificationWaitsUntilTheUserAcceptsNotificationsThenReachesTheNotifier()
         {
@@ -124,6 +138,66 @@ namespace ValroDor.Tests
             Assert.Equal(status, pub.Response.Status);
         }
 
+        [Theory]
+        [InlineData(true, true, false)]   // popup open: reported back at once as a campaign in progress
+        [InlineData(false, false, false)] // user not accepting notifications: the same
+        [InlineData(false, true, true)]   // standalone: shown, answered, and nothing goes back
+        [InlineData(false, true, false)]  // shown, then the controller's pipe closes: the request is cleared
+        public void RemediationRequestIsReportedInProgressOrShownUntilAnsweredOrItsPipeCloses(bool popupOpen, bool accepts, bool standalone)
+        {
+            using var tray = new Tray(RuntimeModes.Coordinator);
+            tray.Icon.IsPopupOpen = popupOpen;
+            tray.Ready.IsUserAcceptsNotifications = accepts;
+            var agent = new AgentProtocol(new Dto.CustomizationResponse.Types.Customization());
+            var requestUuid = agent.AddPublication(new Dto.Publication
+            {
+                Uuid = "p1",
+                Definition = new Definition
+                {
+                    Priority = "normal",
+                    TrayDesign = "default",
+                    Emitter = new Definition.Types.Emitter(),
+                    Notification = new Definition.Types.Notification { Subject = "Subject", Frequency = "daily", Duration = "5" },
+                    Questions = { new Definition.Types.Question { Id = "q1", Type = "SingleAnswer", Options = { new Definition.Types.Option { Id = "yes" } } } }
+                }
+            });
+            var coordinatorPipe = new InMemoryPipe(agent.Answer);
+            var remediationPipe = new InMemoryPipe(_ => null);
+            var remediations = tray.Feed.RemediationObservable.Replay();
+            using (remediations.Connect())
+            using (new RemediationRequestHandler(RemediationServiceFactory.CreateCoordinatorService(remediationPipe, UserId),
+                                                 CoordinatorServiceFactory.CreateCoordinatorService(coordinatorPipe, UserId, new MessagesManager()),
+                                                 MappingServicesFactory.CreateModelsMapper(), tray.Feed, tray.Ready, new SchedulerAdapter(tray.Time), new TrayStandIn(), tray.Icon))
+            {
+                // A show_def of another protocol version is dropped.
+                var invalid = agent.ShowDefinition(Sid, "p1", standalone);
+                invalid.Version = 2;
+                remediationPipe.Push(invalid);
+                Assert.Equal(0, coordinatorPipe.WriteCount);
+                remediationPipe.Push(agent.ShowDefinition(Sid, "p1", standalone));
+
+                if (popupOpen || !accepts)
+                {
+                    Assert.True(SpinWait.SpinUntil(() => remediationPipe.WriteCount == 1, Patience));
+                    var sent = remediationPipe.Written.Single().Payload.Deserialize<Dto.PubResp>();
+                    Assert.Equal((requestUuid, Sid, "campaigninprogress", 2u), (sent.RequestUuid, sent.UserSid, sent.Response.Status, sent.Response.SyntaxVersion));
+                }
+                else
+                {
+                    var shown = remediations.Take(1).Timeout(Patience).Wait().Value;
+                    tray.Time.AdvanceBy(TimeSpan.FromSeconds(10));
+                    Assert.Same(shown, tray.Remediation.Shown.Single().Publication);
+
+                    if (standalone)
+                        tray.Feed.OnNextResponse(shown.AddResponseAnswer(new UserAnswer("q1", new[] { new UserAnswerItem("yes") }, "")));
+                    else
+                        remediationPipe.Close();
+                    Assert.False(remediations.Skip(1).Take(1).Timeout(Patience).Wait().HasValue);
+                    Assert.Equal(0, remediationPipe.WriteCount);
+                }
+            }
+        }
+
         private static Publication Pub(TriggerType trigger, params UserAnswer[] answers)
         {
             var question = new Question("q1", "q1", null, null, "Body", new Answers(AnswerType.SingleAnswer, null, new[] { new Answer("Yes", "yes", "yes") }), null, null);
@@ -143,6 +217,7 @@ namespace ValroDor.Tests
             public readonly Notifier Investigation = new Notifier(), Remediation = new Notifier();
             public readonly Readiness Ready = new Readiness();
             public readonly CoordinatorService Coordinator = new CoordinatorService();
+            public readonly TrayIcon Icon = new TrayIcon();
             private readonly IContainer container;
 
             public Tray(RuntimeModes mode)
@@ -156,7 +231,7 @@ namespace ValroDor.Tests
                 builder.RegisterInstance(Ready).As<INotificationReadinessProvider>();
                 builder.RegisterInstance(Coordinator).As<ICoordinatorService>();
                 builder.RegisterInstance(new Settings { Mode = mode }).As<IRuntimeSettings>();
-                builder.RegisterInstance(new TrayIcon()).As<ITrayIcon>();
+                builder.RegisterInstance(Icon).As<ITrayIcon>();
                 builder.RegisterInstance(new DoNotDisturb()).As<IDoNotDisturbHelper>();
                 container = builder.Build();
             }
@@ -229,7 +304,7 @@ namespace ValroDor.Tests
         {
             public IObservable<Unit> TrayPopupOpened => Observable.Never<Unit>();
             public IObservable<Unit> TrayPopupClosed => Observable.Never<Unit>();
-            public bool IsPopupOpen => false;
+            public bool IsPopupOpen { get; set; }
             public bool IsBalloonOpen => false;
             public void ShowPopup() { }
             public void ClosePopup() { }
