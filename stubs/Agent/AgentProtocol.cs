@@ -100,7 +100,7 @@ namespace Agent
                 {
                     var request = GetPubList.Parser.ParseFrom(payload);
                     var reply = new PubList { UserSid = request.UserSid, Id = request.Id };
-                    reply.Publications.Add(campaigns.Select(c => new PubList.Types.Pub
+                    reply.Publications.Add(campaigns.Where(c => !IsFinished(c)).Select(c => new PubList.Types.Pub
                     {
                         PublicationUuid = c.Publication.Uuid,
                         RequestUuid = c.RequestUuid,
@@ -122,7 +122,7 @@ namespace Agent
                         Id = request.Id,
                         PublicationUuid = request.PublicationUuid,
                         RequestUuid = request.RequestUuid,
-                        Definition = campaign?.Publication.Definition,
+                        Definition = IsFinished(campaign) ? null : campaign?.Publication.Definition,
                         Response = campaign?.Response,
                         BrandingUuid = campaign?.BrandingUuid ?? "",
                         BrandingHash = BrandingHashOf(campaign)
@@ -222,6 +222,9 @@ namespace Agent
         {
             return campaigns.LastOrDefault(c => c.Publication.Uuid == publicationUuid && (string.IsNullOrEmpty(requestUuid) || c.RequestUuid == requestUuid));
         }
+
+        // An answered or declined campaign is no longer offered to the tray.
+        private static bool IsFinished(Campaign campaign) => campaign?.Response?.Status == "fully" || campaign?.Response?.Status == "declined";
 
         private string BrandingHashOf(Campaign campaign)
         {

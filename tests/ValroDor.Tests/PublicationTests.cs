@@ -51,7 +51,7 @@ namespace ValroDor.Tests
 
         public IObservable<Unit> TrayPopupOpened => Observable.Never<Unit>();
         public IObservable<Unit> TrayPopupClosed => Closed;
-        public bool IsPopupOpen => false;
+        public bool IsPopupOpen { get; set; }
         public bool IsBalloonOpen => false;
         public void ShowPopup() { }
         public void ClosePopup() => Closed.OnNext(Unit.Default);
@@ -80,6 +80,8 @@ namespace ValroDor.Tests
         private readonly AgentProtocol agent = new AgentProtocol(new CustomizationResponse.Types.Customization());
         private readonly TrayStandIn tray = new TrayStandIn();
         private readonly IPublicationsFeed feed = new PublicationsFeed();
+        private readonly HistoricalScheduler clock = new HistoricalScheduler();
+        private InMemoryPipe pipe;
 
         private static T Get<T>(IObservable<T> observable) => observable.Timeout(Patience).Wait();
 
@@ -108,16 +110,16 @@ namespace ValroDor.Tests
 
         private CoordinatorPublicationsLoader StartCoordinatorLoader()
         {
-            var coordinator = CoordinatorServiceFactory.CreateCoordinatorService(new InMemoryPipe(agent.Answer), UserId, new MessagesManager());
+            var coordinator = CoordinatorServiceFactory.CreateCoordinatorService(pipe = new InMemoryPipe(agent.Answer), UserId, new MessagesManager());
             var doNotDisturb = new DoNotDisturbHelper(tray, new CurrentTimeProvider(), new CustomizationProvider());
-            var loader = new CoordinatorPublicationsLoader(coordinator, MappingServicesFactory.CreateModelsMapper(), feed, new SchedulerAdapter(new HistoricalScheduler()),
+            var loader = new CoordinatorPublicationsLoader(coordinator, MappingServicesFactory.CreateModelsMapper(), feed, new SchedulerAdapter(clock),
                                                            new PriorityController(doNotDisturb), doNotDisturb, tray, tray);
             loader.StartLoadingPublications();
             return loader;
         }
 
         [Fact]
-        public void CoordinatorAnnouncesTheUrgentCampaignAndDelaysTheOther()
+        public void CoordinatorAnnouncesTheUrgentCampaignAndDelaysTheOtherUntilItIsDeclined()
         {
             var counts = feed.PubListCountObservable.Replay();
             var notifications = feed.NotificationObservable.Replay();
@@ -135,7 +137,31 @@ namespace ValroDor.Tests
                     Assert.Equal(2, Get(counts.Take(1)));
                     Assert.True(SpinWait.SpinUntil(() => agent.Responses.Count == 1, Patience));
                     Assert.Equal((delayed, "p1", "delayed"), (agent.Responses[0].RequestUuid, agent.Responses[0].Response.PublicationUuid, agent.Responses[0].Response.Status));
+
+                    feed.UpdateResponse(notification.Publication, ResponseStatus.Declined);
+                    Assert.True(SpinWait.SpinUntil(() => agent.Responses.Count == 2, Patience));
+                    clock.AdvanceBy(CoordinatorPublicationsLoader.PublicationsRefreshPeriod);
+                    Assert.Equal(delayed, Get(notifications.Skip(1).Take(1)).Publication.RequestId);
                 }
+            }
+        }
+
+        [Fact]
+        public void NewPublicationMakesTheTrayAskForTheListUnlessThePopupIsOpen()
+        {
+            var counts = feed.PubListCountObservable.Replay();
+            using (counts.Connect())
+            using (StartCoordinatorLoader())
+            {
+                Assert.Equal(0, Get(counts.Take(1)));
+                tray.IsPopupOpen = true;
+                pipe.Push(agent.NewPublication(Sid, new Campaign { Uuid = "p1", Definition = Definition("normal", 1) }));
+                tray.IsPopupOpen = false;
+                pipe.Push(agent.NewPublication(Sid, new Campaign { Uuid = "p2", Definition = Definition("normal", 1) }));
+                // The campaign announced while the popup was open is picked up by the next load.
+                Assert.Equal(2, Get(counts.Skip(1).Take(1)));
+                Assert.Equal(new[] { "get_pub_list", "new_pub_notif_ack", "new_pub_notif_ack", "get_pub_list" },
+                             pipe.Written.Take(4).Select(m => m.Header.Deserialize<Header>().Type));
             }
         }
 

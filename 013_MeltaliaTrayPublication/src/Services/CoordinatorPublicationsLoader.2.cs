@@ -47,6 +47,8 @@ namespace Meltalia.Tray.Publication.Services
                                                return Observable.Empty<Unit>();
                                            }))
                 .Subscribe());
+            subscriptions.Add(coordinator.NewPublicationObservable.Subscribe(_ => StartLoadingPublications()));
+            subscriptions.Add(coordinator.PublicationChangedObservable.Subscribe(_ => StartLoadingPublications()));
         }
 
         private IObservable<Unit> SendPublicationResponse(Publication p)
@@ -60,6 +62,8 @@ namespace Meltalia.Tray.Publication.Services
         /// </summary>
         private IObservable<Unit> LoadNextPublication()
         {
+            if (IsCampaignInProgress)
+                return Observable.Empty<Unit>();
             return coordinator.GetPublicationList()
                 .Select(pl => pl.CreatePublicationsInfo(mapper.MapPublicationInfoFromPublicationInfoDto))
                 .Do(infos => doNotDisturbHelper.CleanRegistry(infos))
