@@ -2,11 +2,23 @@
 // served: hands on to the served tray icon package and adds what the tray calls that it lacks.
 using System;
 using System.Drawing;
+using System.Linq;
 
 namespace Hardcodet.Wpf.TaskbarNotification
 {
     public class TaskbarIcon : H.NotifyIcon.TaskbarIcon
     {
+        /// <summary>
+        /// The package keys the icon by the exe's path; the mode switch the process was started with
+        /// keeps a preview's icon apart from the coordinator's of the same user.
+        /// </summary>
+        public TaskbarIcon()
+        {
+            var modeSwitch = Environment.GetCommandLineArgs().Skip(1)
+                .FirstOrDefault(arg => arg.Equals("-pipe", StringComparison.OrdinalIgnoreCase) || arg.Equals("-preview", StringComparison.OrdinalIgnoreCase));
+            Id = H.NotifyIcon.Core.TrayIcon.CreateUniqueGuidForProcessPath(modeSwitch?.ToLowerInvariant());
+        }
+
         /// <summary>
         /// Opens the tray popup at the tray; raises TrayPopupOpen like a click on the icon.
         /// </summary>
@@ -32,7 +44,15 @@ namespace Hardcodet.Wpf.TaskbarNotification
                     // else; false keeps the process out of efficiency mode.
                     if (!IsCreated)
                     {
-                        ForceCreate(false);
+                        try
+                        {
+                            ForceCreate(false);
+                        }
+                        catch (InvalidOperationException)
+                        {
+                            // No taskbar yet (the tray may start before the shell): the package
+                            // adds the icon when the taskbar is created.
+                        }
                     }
 
                     base.Icon = copy;

@@ -7,17 +7,13 @@ using System.Linq;
 namespace System.Drawing.IconLib
 {
     /// <summary>
-    /// A set of named icons.
+    /// A set of named icons; the tray keeps only the icon it adds, so the set holds none.
     /// </summary>
     public class MultiIcon
     {
-        private readonly List<SingleIcon> icons = new List<SingleIcon>();
-
         public SingleIcon Add(string name)
         {
-            var icon = new SingleIcon(name);
-            icons.Add(icon);
-            return icon;
+            return new SingleIcon();
         }
     }
 
@@ -27,13 +23,6 @@ namespace System.Drawing.IconLib
     public class SingleIcon
     {
         private readonly List<Bitmap> images = new List<Bitmap>();
-
-        public SingleIcon(string name)
-        {
-            Name = name;
-        }
-
-        public string Name { get; }
 
         public void Add(Bitmap bitmap)
         {

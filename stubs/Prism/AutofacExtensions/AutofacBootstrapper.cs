@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
-using System.Windows.Controls;
 using Autofac;
 using CommonServiceLocator;
 using Microsoft.Practices.Composite.Logging;
@@ -60,9 +59,7 @@ namespace Composite.AutofacExtensions.Desktop
 
         protected virtual RegionAdapterMappings ConfigureRegionAdapterMappings()
         {
-            var mappings = Container.Resolve<RegionAdapterMappings>();
-            mappings.RegisterMapping(typeof(ContentControl), new ContentControlRegionAdapter());
-            return mappings;
+            return Container.Resolve<RegionAdapterMappings>();
         }
 
         protected abstract IModuleCatalog GetModuleCatalog();
