@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Reactive.Concurrency;
 using System.Reactive.Linq;
-using System.Security.Principal;
 using Agent;
 using EndpointProto;
 using Google.Protobuf;
@@ -24,13 +23,12 @@ using Xunit;
 using Campaign = Meltalia.Tray.Data.Dto.Publications.Publication;
 using Definition = Meltalia.Tray.Data.Dto.Publications.Publication.Types.Definition;
 using TriggerType = Meltalia.Tray.Domain.Publications.TriggerType;
+using static ValroDor.Tests.TestUser;
 
 namespace ValroDor.Tests
 {
     public class LookTests
     {
-        private const string Sid = "S-1-5-21-1004336348-1177238915-682003330-1001";
-        private static readonly Func<SecurityIdentifier> UserId = () => new SecurityIdentifier(Sid);
 
         private static T Get<T>(IObservable<T> observable) => observable.Timeout(TimeSpan.FromSeconds(10)).Wait();
 

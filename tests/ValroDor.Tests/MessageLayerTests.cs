@@ -20,9 +20,19 @@ using Meltalia.Tray.Data.Dto.Publications;
 using Meltalia.Tray.Data.Operations;
 using Meltalia.Tray.Messages;
 using Xunit;
+using static ValroDor.Tests.TestUser;
 
 namespace ValroDor.Tests
 {
+    /// <summary>
+    /// The user the tray runs for.
+    /// </summary>
+    internal static class TestUser
+    {
+        public const string Sid = "S-1-5-21-1004336348-1177238915-682003330-1001";
+        public static readonly Func<SecurityIdentifier> UserId = () => new SecurityIdentifier(Sid);
+    }
+
     /// <summary>
     /// Both ends of a pipe in memory: what the tray writes goes to the other side, whose reply comes back
     /// parsed as the pipe connections parse it, only after the tray's write has completed.
@@ -74,8 +84,6 @@ namespace ValroDor.Tests
 
     public class MessageLayerTests
     {
-        private const string Sid = "S-1-5-21-1004336348-1177238915-682003330-1001";
-        private static readonly Func<SecurityIdentifier> UserId = () => new SecurityIdentifier(Sid);
 
         private static T Get<T>(IObservable<T> observable) => observable.Timeout(TimeSpan.FromSeconds(10)).Wait();
 

@@ -5,7 +5,6 @@ using System.Reactive;
 using System.Reactive.Concurrency;
 using System.Reactive.Linq;
 using System.Reflection;
-using System.Security.Principal;
 using System.Threading;
 using Agent;
 using Autofac;
@@ -34,13 +33,12 @@ using NLog;
 using Xunit;
 using Definition = Meltalia.Tray.Data.Dto.Publications.Publication.Types.Definition;
 using Dto = Meltalia.Tray.Data.Dto.Publications;
+using static ValroDor.Tests.TestUser;
 
 namespace ValroDor.Tests
 {
     public class NotificationTests
     {
-        private const string Sid = "S-1-5-21-1004336348-1177238915-682003330-1001";
-        private static readonly Func<SecurityIdentifier> UserId = () => new SecurityIdentifier(Sid);
         private static readonly TimeSpan Patience = TimeSpan.FromSeconds(10);
 
         [Fact]

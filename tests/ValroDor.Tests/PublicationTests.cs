@@ -6,7 +6,6 @@ using System.Reactive;
 using System.Reactive.Concurrency;
 using System.Reactive.Linq;
 using System.Reactive.Subjects;
-using System.Security.Principal;
 using System.Threading;
 using Agent;
 using EndpointProto;
@@ -36,6 +35,7 @@ using Definition = Meltalia.Tray.Data.Dto.Publications.Publication.Types.Definit
 using Publication = Meltalia.Tray.Domain.Publications.Publication;
 using ResponseStatus = Meltalia.Tray.Data.Dto.Responses.ResponseStatus;
 using TriggerType = Meltalia.Tray.Domain.Publications.TriggerType;
+using static ValroDor.Tests.TestUser;
 
 namespace ValroDor.Tests
 {
@@ -73,8 +73,6 @@ namespace ValroDor.Tests
 
     public class PublicationTests
     {
-        private const string Sid = "S-1-5-21-1004336348-1177238915-682003330-1001";
-        private static readonly Func<SecurityIdentifier> UserId = () => new SecurityIdentifier(Sid);
         private static readonly TimeSpan Patience = TimeSpan.FromSeconds(10);
 
         private readonly AgentProtocol agent = new AgentProtocol(new CustomizationResponse.Types.Customization());
