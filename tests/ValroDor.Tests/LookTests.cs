@@ -21,7 +21,6 @@ using Meltalia.Tray.Publication.Services;
 using Meltalia.Tray.Utils.Schedulers;
 using Xunit;
 using Campaign = Meltalia.Tray.Data.Dto.Publications.Publication;
-using Definition = Meltalia.Tray.Data.Dto.Publications.Publication.Types.Definition;
 using TriggerType = Meltalia.Tray.Domain.Publications.TriggerType;
 using static ValroDor.Tests.TestUser;
 
@@ -85,17 +84,9 @@ namespace ValroDor.Tests
             // A valid accent colour and logo cannot be followed under Mono: building any Branding loads the
             // default look's logo, a WPF resource.
             var agent = new AgentProtocol(new CustomizationResponse.Types.Customization());
-            var requestUuid = agent.AddPublication(new Campaign
-            {
-                Uuid = "p1",
-                Definition = new Definition
-                {
-                    Priority = "normal",
-                    TrayDesign = "custom",
-                    Emitter = new Definition.Types.Emitter(),
-                    Notification = new Definition.Types.Notification { Subject = "Subject", Frequency = "daily", Duration = "5" }
-                }
-            }, "b1");
+            var definition = PublicationTests.Definition("normal", 0);
+            definition.TrayDesign = "custom";
+            var requestUuid = agent.AddPublication(new Campaign { Uuid = "p1", Definition = definition }, "b1");
             agent.AddBranding(new EngageBranding { SyntaxVersion = 2, Uuid = "b1", AccentColor = "#1046A", Logo = "data:image/png;base64,AAAA" });
             var pipe = new InMemoryPipe(agent.Answer);
             var coordinator = CoordinatorServiceFactory.CreateCoordinatorService(pipe, UserId, new MessagesManager());

@@ -31,7 +31,6 @@ using Meltalia.Tray.Utils.Schedulers;
 using Meltalia.Tray.Utils.Schedulers.Markers;
 using NLog;
 using Xunit;
-using Definition = Meltalia.Tray.Data.Dto.Publications.Publication.Types.Definition;
 using Dto = Meltalia.Tray.Data.Dto.Publications;
 using static ValroDor.Tests.TestUser;
 
@@ -147,18 +146,7 @@ namespace ValroDor.Tests
             tray.Icon.IsPopupOpen = popupOpen;
             tray.Ready.IsUserAcceptsNotifications = accepts;
             var agent = new AgentProtocol(new Dto.CustomizationResponse.Types.Customization());
-            var requestUuid = agent.AddPublication(new Dto.Publication
-            {
-                Uuid = "p1",
-                Definition = new Definition
-                {
-                    Priority = "normal",
-                    TrayDesign = "default",
-                    Emitter = new Definition.Types.Emitter(),
-                    Notification = new Definition.Types.Notification { Subject = "Subject", Frequency = "daily", Duration = "5" },
-                    Questions = { new Definition.Types.Question { Id = "q1", Type = "SingleAnswer", Options = { new Definition.Types.Option { Id = "yes" } } } }
-                }
-            });
+            var requestUuid = agent.AddPublication(new Dto.Publication { Uuid = "p1", Definition = PublicationTests.Definition("normal", 1) });
             var coordinatorPipe = new InMemoryPipe(agent.Answer);
             var remediationPipe = new InMemoryPipe(_ => null);
             var remediations = tray.Feed.RemediationObservable.Replay();
@@ -187,7 +175,7 @@ namespace ValroDor.Tests
                     Assert.Same(shown, tray.Remediation.Shown.Single().Publication);
 
                     if (standalone)
-                        tray.Feed.OnNextResponse(shown.AddResponseAnswer(new UserAnswer("q1", new[] { new UserAnswerItem("yes") }, "")));
+                        tray.Feed.OnNextResponse(shown.AddResponseAnswer(new UserAnswer("q1", new[] { new UserAnswerItem("a1") }, "")));
                     else
                         remediationPipe.Close();
                     Assert.False(remediations.Skip(1).Take(1).Timeout(Patience).Wait().HasValue);

@@ -83,7 +83,7 @@ namespace ValroDor.Tests
 
         private static T Get<T>(IObservable<T> observable) => observable.Timeout(Patience).Wait();
 
-        private static Definition Definition(string priority, int questions) => new Definition
+        internal static Definition Definition(string priority, int questions) => new Definition
         {
             SyntaxVersion = 6,
             Priority = priority,
