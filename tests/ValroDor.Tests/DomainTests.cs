@@ -143,6 +143,9 @@ namespace ValroDor.Tests
             string Candidate(params PublicationInfo[] infos) => controller.GetCandidate(infos).Select(i => i.RequestId).ValueOrNull();
 
             Assert.Equal("u", Candidate(normal, urgent));
+            // Other priorities rank alike, in either order: the oldest wins.
+            var everyone = Info("everyonePriorityLevel", "e", 3);
+            Assert.Equal(("n", "n"), (Candidate(normal, everyone), Candidate(everyone, normal)));
             helper.RegisterPublicationViewed(MapPublication("normal", "viewed"));
             clock.CurrentTime += TimeSpan.FromHours(1);
             Assert.Null(Candidate(normal));

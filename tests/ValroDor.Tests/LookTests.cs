@@ -53,7 +53,8 @@ namespace ValroDor.Tests
             else
             {
                 var agent = new AgentProtocol(customization);
-                var pipe = new InMemoryPipe(agent.Answer);
+                // The first request fails to be written: the next interval asks again.
+                var pipe = new InMemoryPipe(agent.Answer) { Failed = 1 };
                 var coordinator = CoordinatorServiceFactory.CreateCoordinatorService(pipe, UserId, new MessagesManager());
                 // Seen here only after the coordinator's own subscriptions have handled them.
                 var replies = pipe.Incoming.Replay();
@@ -62,6 +63,7 @@ namespace ValroDor.Tests
                 using (var manager = new CoordinatorCustomizationManager(coordinator, provider, serializer, mapper, new SchedulerAdapter(time)))
                 {
                     manager.Start();
+                    time.AdvanceBy(Settings.Default.CustomizationRequestInterval);
                     Get(replies.Take(1));
                     var held = provider.Customization;
                     Assert.Equal(agent.CustomizationHash, held.Hash);

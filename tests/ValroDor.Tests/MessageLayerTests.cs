@@ -45,6 +45,8 @@ namespace ValroDor.Tests
         public readonly List<GenericMessage> Written = new List<GenericMessage>();
         /// <summary>How many of the first writes the other side leaves unanswered.</summary>
         public int Unanswered;
+        /// <summary>How many of the first writes fail, as a broken pipe's do.</summary>
+        public int Failed;
 
         public InMemoryPipe(Func<GenericMessage, GenericMessage> otherSide) => this.otherSide = otherSide;
 
@@ -57,11 +59,17 @@ namespace ValroDor.Tests
 
         public IObservable<Unit> Write(GenericMessage message) => Observable.Create<Unit>(o =>
         {
-            bool answer;
+            bool answer, failed;
             lock (Written)
             {
                 Written.Add(message);
                 answer = Written.Count > Unanswered;
+                failed = Written.Count <= Failed;
+            }
+            if (failed)
+            {
+                o.OnError(new System.IO.IOException("Pipe is broken."));
+                return Disposable.Empty;
             }
             o.OnNext(Unit.Default);
             o.OnCompleted();

@@ -56,12 +56,14 @@ namespace ValroDor.Tests
         }
 
         [Theory]
-        [InlineData(false, true, 0)] // the agent no longer lists the campaign: dropped
-        [InlineData(true, false, 1)] // popup or balloon already open: queued for retry
-        public void CoordinatorNotificationIsDroppedOrRetried(bool listed, bool notifierAccepts, int retried)
+        [InlineData(false, false, true, 0)] // the agent no longer lists the campaign: dropped
+        [InlineData(true, true, true, 0)]   // the agent cannot be asked: dropped, and the next one is still shown
+        [InlineData(true, false, false, 1)] // popup or balloon already open: queued for retry
+        public void CoordinatorNotificationIsDroppedOrRetried(bool listed, bool lookupFails, bool notifierAccepts, int retried)
         {
             using var tray = new Tray(RuntimeModes.Coordinator);
             tray.Coordinator.Listed = listed;
+            tray.Coordinator.Fails = lookupFails;
             tray.Investigation.Accepts = notifierAccepts;
             var retries = new List<PublicationNotification>();
             tray.Feed.RetryNotificationObservable.Subscribe(retries.Add);
@@ -71,6 +73,32 @@ namespace ValroDor.Tests
 
             Assert.Empty(tray.Investigation.Shown);
             Assert.Equal(retried, retries.Count);
+            if (lookupFails)
+            {
+                tray.Coordinator.Fails = false;
+                tray.Feed.OnNextNotification(Pub(TriggerType.Investigation).CreateNotification(NotificationSource.Coordinator));
+                tray.Time.AdvanceBy(TimeSpan.FromSeconds(10));
+                Assert.Single(tray.Investigation.Shown);
+            }
+        }
+
+        [Theory]
+        [InlineData(false, true)] // queued again 5 s after the next campaign ends
+        [InlineData(true, false)] // the remediation pipe closed meanwhile: dropped
+        public void UnshownRemediationIsQueuedAgainAfterTheNextCampaignUnlessItsPipeClosed(bool pipeClosed, bool queuedAgain)
+        {
+            using var tray = new Tray(RuntimeModes.Coordinator);
+            tray.Remediation.Accepts = false;
+            tray.Feed.OnNextRemediation(Pub(TriggerType.Remediation).AsOption());
+            tray.Time.AdvanceBy(TimeSpan.FromSeconds(10));
+            var queued = 0;
+            tray.Feed.NotificationObservable.Subscribe(_ => Interlocked.Increment(ref queued));
+
+            if (pipeClosed)
+                tray.Feed.OnNextRemediationPipeClosed();
+            tray.Feed.OnNextPublicationFinished();
+
+            Assert.Equal(queuedAgain, SpinWait.SpinUntil(() => queued > 0, TimeSpan.FromSeconds(7)));
         }
 
         [Theory]
@@ -261,10 +289,11 @@ namespace ValroDor.Tests
 
         private sealed class CoordinatorService : ICoordinatorService
         {
-            public bool Listed = true;
+            public bool Listed = true, Fails;
 
-            public IObservable<Dto.PubDetails> GetPublicationDetails(string publicationId, string requestId) =>
-                Observable.Return(new Dto.PubDetails { PublicationUuid = publicationId, RequestUuid = requestId, Definition = Listed ? new Dto.Publication.Types.Definition() : null });
+            public IObservable<Dto.PubDetails> GetPublicationDetails(string publicationId, string requestId) => Fails
+                ? Observable.Throw<Dto.PubDetails>(new System.IO.IOException("Pipe is broken."))
+                : Observable.Return(new Dto.PubDetails { PublicationUuid = publicationId, RequestUuid = requestId, Definition = Listed ? new Dto.Publication.Types.Definition() : null });
 
             public IObservable<Unit> ByeObservable => throw new NotSupportedException();
             public IObservable<Dto.PubRespAck> PublicationChangedObservable => throw new NotSupportedException();

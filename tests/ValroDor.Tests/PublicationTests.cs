@@ -68,7 +68,10 @@ namespace ValroDor.Tests
         public void Store(string id, DateTime dateTime) => dates[id] = dateTime;
         public Option<DateTime> Retrieve(string id) => dates.TryGetValue(id, out var date) ? date.AsOption() : Option.Empty<DateTime>();
         public void KeepOnly(string[] ids) => dates.Keys.Except(ids).ToList().ForEach(id => dates.Remove(id));
-        public IObservable<Option<Publication>> ProcessBranding(Publication publication) => Observable.Return(publication.AsOption());
+        public bool BrandingFails;
+        public IObservable<Option<Publication>> ProcessBranding(Publication publication) => BrandingFails
+            ? Observable.Throw<Option<Publication>>(new System.IO.IOException("Pipe is broken."))
+            : Observable.Return(publication.AsOption());
     }
 
     public class PublicationTests
@@ -185,8 +188,11 @@ namespace ValroDor.Tests
         public void ShowDefIsShownAndItsAnswerReturnsOnTheRemediationPipe()
         {
             var requestUuid = Hold("p1", "normal");
-            var coordinatorPipe = new InMemoryPipe(agent.Answer);
-            var remediationPipe = new InMemoryPipe(_ => null);
+            // The first lookup and the first answer fail to be written: only they are lost. A campaign
+            // whose branding fails is shown all the same.
+            tray.BrandingFails = true;
+            var coordinatorPipe = new InMemoryPipe(agent.Answer) { Failed = 1 };
+            var remediationPipe = new InMemoryPipe(_ => null) { Failed = 1 };
             var remediations = feed.RemediationObservable.Replay();
             using (remediations.Connect())
             using (new RemediationRequestHandler(RemediationServiceFactory.CreateCoordinatorService(remediationPipe, UserId),
@@ -194,13 +200,16 @@ namespace ValroDor.Tests
                                                  MappingServicesFactory.CreateModelsMapper(), feed, tray, new SchedulerAdapter(Scheduler.Default), tray, tray))
             {
                 remediationPipe.Push(agent.ShowDefinition(Sid, "p1", false));
+                remediationPipe.Push(agent.ShowDefinition(Sid, "p1", false));
                 var shown = Get(remediations.Take(1)).Value;
-                Assert.Equal("get_pub_def", coordinatorPipe.Written.Single().Header.Deserialize<Header>().Type);
+                Assert.Equal(new[] { "get_pub_def", "get_pub_def" }, coordinatorPipe.Written.Select(m => m.Header.Deserialize<Header>().Type));
                 Assert.Equal((requestUuid, TriggerType.Remediation), (shown.RequestId, shown.Trigger));
 
                 feed.OnNextResponse(Answered(shown));
-                Assert.True(SpinWait.SpinUntil(() => remediationPipe.WriteCount == 1, Patience));
-                var written = remediationPipe.Written.Single();
+                remediationPipe.Push(agent.ShowDefinition(Sid, "p1", false));
+                feed.OnNextResponse(Answered(Get(remediations.Skip(2).Take(1)).Value));
+                Assert.True(SpinWait.SpinUntil(() => remediationPipe.WriteCount == 2, Patience));
+                var written = remediationPipe.Written.Last();
                 var sent = written.Payload.Deserialize<PubResp>();
                 Assert.Equal(("pub_resp", requestUuid, "fully", "question-1", "fine"),
                              (written.Header.Deserialize<Header>().Type, sent.RequestUuid, sent.Response.Status,

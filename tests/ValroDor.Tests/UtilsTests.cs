@@ -2,6 +2,7 @@ using System;
 using System.Reactive.Concurrency;
 using System.Reactive.Linq;
 using Meltalia.Tray.Utils;
+using Meltalia.Tray.Utils.Animation;
 using Xunit;
 using Ext = Meltalia.Tray.Utils.ObservableExtensions;
 
@@ -30,6 +31,20 @@ namespace ValroDor.Tests
 
             Assert.Equal(expectedAttempts, attempts);
             Assert.Equal(start + TimeSpan.FromSeconds(expectedEndSeconds), failedAt);
+        }
+
+        [Fact]
+        public void AnimatorOfOneFrameShowsItAgainEachTime()
+        {
+            var scheduler = new HistoricalScheduler();
+            var shown = 0;
+            Exception failure = null;
+            new[] { new Frame<string>("antenna", TimeSpan.FromSeconds(1)) }.CreateFramesAnimator(scheduler)
+                                                                           .Subscribe(_ => shown++, e => failure = e);
+
+            scheduler.AdvanceBy(TimeSpan.FromSeconds(2));
+
+            Assert.Equal((3, null), (shown, failure));
         }
     }
 }

@@ -1,3 +1,4 @@
+using System.Linq;
 using Meltalia.Tray.Workflows;
 using Meltalia.Tray.Workflows.Model;
 using Xunit;
@@ -23,6 +24,20 @@ namespace ValroDor.Tests
         public void NextQuestionFollowsTheAnswer(string question, string answer, string expected)
         {
             Assert.Equal(expected, Workflow.GetNext(question, answer));
+        }
+
+        [Fact]
+        public void EachLoopingTransitionIsReportedOnce()
+        {
+            // Both branches of q1 rejoin at q3, whose "d" closes a loop on each path.
+            var workflow = new Workflow(new[]
+            {
+                new Node("q1", new[] { new Transtion("a", "q2"), new Transtion("b", "q3") }, null),
+                new Node("q2", new[] { new Transtion("c", "q3") }, null),
+                new Node("q3", new[] { new Transtion("d", "q1") }, null),
+            }, "end");
+
+            Assert.Equal(new[] { "a", "b", "c", "d" }, workflow.GetLoopingTransitions().Select(t => t.Id).OrderBy(id => id));
         }
     }
 }

@@ -176,8 +176,8 @@ namespace Meltalia.Tray.Services
     private void ShowSecondBalloon(
       ITranslatableResources translatableResources, int duration, Domain.Publications.Publication pub)
     {
-      // Here the first choice is "never" but it posts postponed; only the second choice ("later")
-      // declines, and click and timeout also postpone.
+      // The first choice, "never", declines; the second, "later", a click on the balloon and its
+      // timeout postpone.
       trayIcon.ShowBalloon(
         SecondNotificationId, translatableResources.WhenToRemind, SecondNotificationMessage,
         translatableResources.Never,

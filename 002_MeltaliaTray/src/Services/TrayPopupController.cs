@@ -219,6 +219,8 @@ namespace Meltalia.Tray.Services
         public void Dispose()
         {
             iconAnimation.Dispose();
+            notificationTimeoutObservable.Dispose();
+            windowMessageSink.Dispose();
         }
     }
 }

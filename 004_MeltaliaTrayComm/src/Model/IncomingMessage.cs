@@ -34,12 +34,12 @@ namespace Meltalia.Tray.Comm.Model
         public Header Header { get; set; }
 
         /// <summary>
-        /// The ID of the received message, as parsed from the header
+        /// The ID of the received message, as parsed from the payload
         /// </summary>
         public string Id { get; set; }
 
         /// <summary>
-        /// SID of the sender, as parsed from the header
+        /// SID of the sender, as parsed from the payload
         /// </summary>
         public string UserSid { get; set; }
     }

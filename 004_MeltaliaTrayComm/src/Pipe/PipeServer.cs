@@ -116,7 +116,7 @@ namespace Meltalia.Tray.Comm.Pipe
                     .Catch<NamedPipeServerStream, System.IO.IOException>(e => { throw new PipeException("Failed to create pipe server '" + name + "': pipe connection broken", e); })
                     .Catch<NamedPipeServerStream, ObjectDisposedException>(e => { throw new PipeException("Failed to create pipe server '" + name + "': pipe is closed", e); })
                     .RetryWithBackoffStrategy(ConnectionBackoffStrategy, e => e is PipeException)
-                    .Subscribe(obs.OnNext);
+                    .Subscribe(obs);
             });
         }
 
@@ -155,7 +155,10 @@ namespace Meltalia.Tray.Comm.Pipe
                         PipeDirection.InOut,
                         1,
                         PipeTransmissionMode.Message,
-                        PipeOptions.Asynchronous
+                        PipeOptions.Asynchronous,
+                        0,
+                        0,
+                        access
                     );
                     obs.OnNext(stream);
                     return Disposable.Create(() =>

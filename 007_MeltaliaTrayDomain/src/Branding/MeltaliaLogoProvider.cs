@@ -15,10 +15,10 @@ namespace Meltalia.Tray.Domain.Branding
         public MeltaliaLogoProvider()
         {
             // The pack URI needs a running WPF Application and throws if the resource is absent.
-            var resourceStream = Application.GetResourceStream(new Uri("pack://application:,,,/ValroDor.Domain;component/Resources/MeltaliaLogo.png"));
+            using var resourceStream = Application.GetResourceStream(new Uri("pack://application:,,,/ValroDor.Domain;component/Resources/MeltaliaLogo.png")).Stream;
 
             // Get the bitmap
-            var logoAsBitmap = new System.Drawing.Bitmap(resourceStream.Stream);
+            using var logoAsBitmap = new System.Drawing.Bitmap(resourceStream);
 
             // Convert the bitmap to byte
             var converter = new System.Drawing.ImageConverter();

@@ -63,8 +63,7 @@ namespace Meltalia.Tray.Domain.Prioritizer {
 
     /// <summary>
     /// Urgent always sorts after other priorities, so it wins. Among Urgent the newest request sorts
-    /// last; among other equal priorities the oldest sorts last. Unequal non-Urgent priorities all
-    /// return -1, so their relative order is not consistent.
+    /// last; among the other priorities, equal or not, the oldest sorts last.
     /// </summary>
     private static int PublicationsInfoCompare(PublicationInfo lhs, PublicationInfo rhs) {
       if (lhs.Priority == rhs.Priority) {
@@ -79,7 +78,7 @@ namespace Meltalia.Tray.Domain.Prioritizer {
         return 1;
       }
 
-      return -1;
+      return rhs.Priority == PriorityLevel.Urgent ? -1 : rhs.RequestTimestamp.CompareTo(lhs.RequestTimestamp);
     }
 
     private static readonly Logger log = LogManager.GetCurrentClassLogger();

@@ -46,7 +46,7 @@ namespace Meltalia.Tray.Domain.Prioritizer {
 
       // Deletes every value whose name is not in ids, including the priority quiet-period entries
       // unless they are listed.
-      storeKey.GetValueNames().Except(ids).ForEach(Delete);
+      storeKey?.GetValueNames().Except(ids).ForEach(Delete);
     }
 
     private void Delete(string id) {

@@ -98,7 +98,9 @@ namespace Meltalia.Tray.Notification.Startables
         {
             // Only details that still have a Definition re-emit the original notification;
             // otherwise nothing is emitted and the notification is dropped.
+            // A failed lookup (the protocol logs it) drops the notification as well.
             return coordinatorService.GetPublicationDetails(n.Publication.PublicationId, n.Publication.RequestId)
+                .Catch(Observable.Empty<Data.Dto.Publications.PubDetails>())
                 .Where(IsPublicationStillActive)
                 .Select(_ => n);
         }
@@ -133,9 +135,9 @@ namespace Meltalia.Tray.Notification.Startables
         {
             // For each unshown notification, waits for the next publication-finished event,
             // shifted by 5 seconds, and re-queues the notification once. A finish at t re-queues
-            // it at t+5s.
-            return notifications.Select(n => publicationsFeed.PublicationFinishedObservable.Delay(TimeSpan.FromSeconds(5)).Take(1).Subscribe(u => publicationsFeed.OnNextNotification(n)))
-                    .Subscribe();
+            // it at t+5s. Disposing the subscription drops the waits still pending.
+            return notifications.SelectMany(n => publicationsFeed.PublicationFinishedObservable.Delay(TimeSpan.FromSeconds(5)).Take(1).Select(u => n))
+                    .Subscribe(publicationsFeed.OnNextNotification);
         }
 
         private Option<PublicationNotification> TryToNotify(PublicationNotification notification)

@@ -4,6 +4,7 @@ using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using Google.Protobuf;
 using Meltalia.Tray.Coordinator.Services.Interfaces;
+using Meltalia.Tray.Data.Dto.Publications;
 using Meltalia.Tray.Data.Services.Interfaces;
 using Meltalia.Tray.Domain.Customization;
 using Meltalia.Tray.Mapping.Services.Interfaces;
@@ -46,7 +47,9 @@ namespace Meltalia.Tray.Publication.Services
     {
       sendingSubscription.Disposable = Observable.Interval(Settings.Default.CustomizationRequestInterval, threadPoolScheduler)
         .StartWith(-1)
-        .Select(_ => coordinatorService.CustomizationRequest(customizationProvider.Customization.Hash))
+        // A failed request (the protocol logs it) ends only itself; the next interval asks again.
+        .Select(_ => coordinatorService.CustomizationRequest(customizationProvider.Customization.Hash)
+                                       .Catch(Observable.Empty<CustomizationResponse>()))
         .Switch()
         .Where(c => c.Customization.Hash != "")
         .Do(_ => log.Info("New Customization response, applying it."))

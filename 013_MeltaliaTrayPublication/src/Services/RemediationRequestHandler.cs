@@ -80,7 +80,10 @@ namespace Meltalia.Tray.Publication.Services
                                   .Do(showDefMsg => latestShowDefMessage.OnNext(showDefMsg.AsOption()))
                                   .Do(showDefMsg => log.Debug("New publication requested by remediation {Standalone}",
                                                               new { showDefMsg.Standalone }))
+                                  // A failed lookup (the protocol logs it) drops only its own
+                                  // request, so later ones are still served.
                                   .SelectMany(showDefMsg => coordinatorService.GetPublicationDefinition(showDefMsg.PublicationUuid)
+                                                                              .Catch(Observable.Empty<PubDef>())
                                                                               .Select(pd => new
                                                                                       {
                                                                                           pd,
@@ -94,8 +97,9 @@ namespace Meltalia.Tray.Publication.Services
                                               return mappedPublication;
                                           })
                                   // Branding is resolved before the definition is published, so
-                                  // subscribers see the final branding.
-                                  .SelectMany(p => p.HasValue ? brandingLoader.ProcessBranding(p.Value).Select(_ => p) : Observable.Return(p))
+                                  // subscribers see the final branding. Its outcome, a failure
+                                  // included, does not keep the publication from being shown.
+                                  .SelectMany(p => p.HasValue ? brandingLoader.ProcessBranding(p.Value).Select(_ => p).Catch(Observable.Return(p)) : Observable.Return(p))
                                   .Do(NotifyDefinition)
                                   .Subscribe(),
 
@@ -119,7 +123,13 @@ namespace Meltalia.Tray.Publication.Services
                     .Where(p => !p.StandAlone)
                     .Select(p => p.Publication)
                     // Waiting for a response, we must not block the queue nor prevent the end-user to continue to interact normally with the UI
-                    .SelectMany(SendResponseFor)
+                    // A failed send is logged and does not stop the following ones.
+                    .SelectMany(p => Observable.Defer(() => SendResponseFor(p))
+                                               .Catch<Publication, Exception>(e =>
+                                               {
+                                                   log.Error(e, "Updating remediation response failed: {message}", e.Message);
+                                                   return Observable.Empty<Publication>();
+                                               }))
                     .Subscribe(publication => log.Debug($"Successfully updated remediation response for publication {publication}"),
                                e => log.Error(e, "Updating remediation response failed: {message}", e.Message))
             };

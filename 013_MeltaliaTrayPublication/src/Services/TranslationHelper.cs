@@ -5,6 +5,7 @@ namespace Meltalia.Tray.Publication.Services
     using Data;
     using Domain.Publications;
     using Data.Dto.Publications;
+    using Utils.Options;
 
     using NLog;
 
@@ -82,8 +83,8 @@ namespace Meltalia.Tray.Publication.Services
 
         static Answer Translate(Answer answer, string questionId, Data.Dto.Publications.Publication.Types.Definition.Types.Lang translations)
         {
-            // The answer action is always dropped here, whatever the source answer carried.
-            return new Answer(Translate(answer.Caption, translations, TranslationIdProvider.GetAnswerCaptionTextId(questionId, answer.Id)), answer.Id, answer.Label, answer.Next, (AnswerAction)null);
+            // The answer action is carried over unchanged.
+            return new Answer(Translate(answer.Caption, translations, TranslationIdProvider.GetAnswerCaptionTextId(questionId, answer.Id)), answer.Id, answer.Label, answer.Next, answer.Action.ValueOrNull());
         }
 
         static string Translate(string text, Data.Dto.Publications.Publication.Types.Definition.Types.Lang translations, string translationId)

@@ -20,10 +20,10 @@ namespace Meltalia.Tray.Utils.Animation
                     .Append(frames.Select(f => f.Time).SkipLast(1))
                     .ToArray();
 
-            // Begins at index 1 because StartWith emits frame 0 at once. The sequence then wraps
-            // forever and never completes.
+            // Begins at index 1 (0 for a single frame) because StartWith emits frame 0 at once. The
+            // sequence then wraps forever and never completes.
             return Observable.Generate(
-                    1,
+                    1 % frames.Length,
                     _ => true,
                     i => (i + 1) % frames.Length,
                     i => frames[i],

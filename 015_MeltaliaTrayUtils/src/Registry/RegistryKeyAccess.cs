@@ -18,14 +18,13 @@ namespace Meltalia.Tray.Utils.Registry
         /// <returns>The <see cref="RegistryKey"/> if the key can be created or opened.</returns>
         public static Option<RegistryKey> CreateOrOpenCurrentUserTrayKey()
         {
-            // CreateSubKey creates every missing level and opens the last one with write access.
+            // CreateSubKey creates every missing level and opens the last one with write access;
+            // given the whole path, it opens no intermediate key that would be left undisposed.
             // The caller owns the returned key and should dispose it.
             try
             {
-                return (Microsoft.Win32.Registry.CurrentUser
-                    .CreateSubKey(@"Software")
-                    ?.CreateSubKey(@"Meltalia")
-                    ?.CreateSubKey(@"ValroDor"))
+                return Microsoft.Win32.Registry.CurrentUser
+                    .CreateSubKey(@"Software\Meltalia\ValroDor")
                     .AsOption();
             }
             catch (SecurityException e)
@@ -55,13 +54,9 @@ namespace Meltalia.Tray.Utils.Registry
             try
             {
                 // OpenSubKey with only a name opens read-only and never creates anything. A
-                // missing level yields null and ends the chain instead of throwing.
-                return (Microsoft.Win32.Registry.LocalMachine
-                    .OpenSubKey(@"System")
-                    ?.OpenSubKey(@"CurrentControlSet")
-                    ?.OpenSubKey(@"Services")
-                    ?.OpenSubKey(@"calvovio")
-                    ?.OpenSubKey(@"params"))
+                // missing level yields null instead of throwing.
+                return Microsoft.Win32.Registry.LocalMachine
+                    .OpenSubKey(@"System\CurrentControlSet\Services\calvovio\params")
                     .AsOption();
             }
             catch (SecurityException e)
@@ -82,10 +77,8 @@ namespace Meltalia.Tray.Utils.Registry
             {
                 // This key is read-only like the coordinator key. Storing or deleting values
                 // through it fails, and the helpers below only log that failure.
-                return (Microsoft.Win32.Registry.LocalMachine
-                    .OpenSubKey(@"System")
-                    ?.OpenSubKey(@"Meltalia")
-                    ?.OpenSubKey(@"ValroDor"))
+                return Microsoft.Win32.Registry.LocalMachine
+                    .OpenSubKey(@"System\Meltalia\ValroDor")
                     .AsOption();
             }
             catch (SecurityException e)
@@ -114,9 +107,8 @@ namespace Meltalia.Tray.Utils.Registry
             {
                 // Same create-or-open rules as the CurrentUser key, so the key comes back with
                 // write access.
-                return (Microsoft.Win32.Registry.ClassesRoot
-                    .CreateSubKey(@"Applications")
-                    ?.CreateSubKey(@"valrodor.exe"))
+                return Microsoft.Win32.Registry.ClassesRoot
+                    .CreateSubKey(@"Applications\valrodor.exe")
                     .AsOption();
             }
             catch (SecurityException e)

@@ -2,6 +2,7 @@ namespace Meltalia.Tray.WinUtils.Extensions
 {
     using System;
     using System.Drawing;
+    using System.Runtime.InteropServices;
     using System.Windows;
     using System.Windows.Interop;
     using System.Windows.Media.Imaging;
@@ -10,13 +11,24 @@ namespace Meltalia.Tray.WinUtils.Extensions
     {
         public static BitmapSource ToBitmapSource(this Bitmap bitmap)
         {
-            // GetHbitmap creates a GDI bitmap that is not released in this method.
-            return Imaging.CreateBitmapSourceFromHBitmap(
-                bitmap.GetHbitmap(),
-                IntPtr.Zero,
-                Int32Rect.Empty,
-                BitmapSizeOptions.FromEmptyOptions());
+            // GetHbitmap creates a GDI bitmap; the bitmap source copies it, so it is deleted here.
+            var hBitmap = bitmap.GetHbitmap();
+            try
+            {
+                return Imaging.CreateBitmapSourceFromHBitmap(
+                    hBitmap,
+                    IntPtr.Zero,
+                    Int32Rect.Empty,
+                    BitmapSizeOptions.FromEmptyOptions());
+            }
+            finally
+            {
+                DeleteObject(hBitmap);
+            }
         }
+
+        [DllImport("gdi32.dll")]
+        private static extern bool DeleteObject(IntPtr hObject);
 
         public static byte[] ToBytes(this Bitmap bitmap)
         {

@@ -28,6 +28,7 @@ namespace Meltalia.Tray.WinUtils.Extensions
                 throw new IconConversionException("Failed to parse image", e);
             }
 
+            using var source = img;
             // Compares areas, not sides, so a 100x10 image passes for a 32x32 target because 1000
             // is not below 1024.
             if (img.Size.IsSmallerThan(targetSize))
@@ -37,7 +38,8 @@ namespace Meltalia.Tray.WinUtils.Extensions
 
             try
             {
-                return ResizeImagePreservingRatio(img, targetSize.Width, targetSize.Height).ToIcon();
+                using var resized = ResizeImagePreservingRatio(img, targetSize.Width, targetSize.Height);
+                return resized.ToIcon();
             }
             catch (Exception e)
             {
@@ -95,7 +97,8 @@ namespace Meltalia.Tray.WinUtils.Extensions
 
         public static ImageSource LoadImage(this byte[] data)
         {
-            return data.LoadBitmap().ToBitmapSource();
+            using var bitmap = data.LoadBitmap();
+            return bitmap.ToBitmapSource();
         }
 
         private static Icon ToIcon(this Bitmap bitmap)

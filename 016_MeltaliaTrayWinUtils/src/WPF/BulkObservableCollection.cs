@@ -13,7 +13,7 @@ namespace Meltalia.Tray.WinUtils.WPF
     public class BulkObservableCollection<T> : ObservableCollection<T>
     {
         #region Delegate
-        private delegate void AddRangeCallback(IList<T> items);
+        private delegate void AddRangeCallback(IEnumerable<T> items);
         private delegate void SetItemCallback(int index, T item);
         private delegate void InsertItemCallback(int index, T item);
         private delegate void RemoveItemCallback(int index);

@@ -41,9 +41,9 @@ namespace Meltalia.Tray.Workflows.Operations
                 }).ToList();
             }
 
-            // Distinct compares group references, so duplicates remain only when distinct paths
-            // produce separate group objects.
-            return loopingTransitions.Distinct().SelectMany(g => g.Split());
+            // Paths that reach the same node build their own group objects, so groups are told
+            // apart by their source and target.
+            return loopingTransitions.GroupBy(g => (g.PreviousNodeId, g.NextNodeId)).Select(g => g.First()).SelectMany(g => g.Split());
         }
 
         private static List<IGraphPath> ToPathCandidates(this IEnumerable<IGraphNode> nodes)

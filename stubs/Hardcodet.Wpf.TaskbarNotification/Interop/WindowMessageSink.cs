@@ -14,7 +14,7 @@ namespace Hardcodet.Wpf.TaskbarNotification.Interop
     /// <summary>
     /// A hidden window that reports when the taskbar is created again (e.g. after the shell restarts).
     /// </summary>
-    public class WindowMessageSink
+    public class WindowMessageSink : IDisposable
     {
         private readonly MessageWindow messageWindow;
 
@@ -26,5 +26,7 @@ namespace Hardcodet.Wpf.TaskbarNotification.Interop
         }
 
         public event Action TaskbarCreated;
+
+        public void Dispose() => messageWindow.Dispose();
     }
 }

@@ -14,7 +14,7 @@ namespace Meltalia.Tray.WinUtils.Win32.Os
             try
             {
                 // Detection relies on the ProductName text; a missing key or value yields false.
-                var localKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SOFTWARE\\Microsoft\\Windows NT\\CurrentVersion");
+                using var localKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SOFTWARE\\Microsoft\\Windows NT\\CurrentVersion");
                 var productName = (string)localKey?.GetValue("ProductName");
                 return productName?.StartsWith("Windows 10") ?? false;
             }

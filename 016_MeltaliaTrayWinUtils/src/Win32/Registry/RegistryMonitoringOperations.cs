@@ -107,7 +107,7 @@ namespace Meltalia.Tray.WinUtils.Win32.Registry
                 {
                     // Registration errors still fall through and return the disposable, so the
                     // event handle is released when the subscription ends.
-                    obs.OnError(new Win32Exception(Marshal.GetLastWin32Error()));
+                    obs.OnError(new Win32Exception(res));
                 }
 
                 // Disposing unregisters the wait and closes the event; the key handle is closed by
@@ -133,7 +133,7 @@ namespace Meltalia.Tray.WinUtils.Win32.Registry
                 out keyHandle);
             if (result != 0)
             {
-                throw new Win32Exception(Marshal.GetLastWin32Error());
+                throw new Win32Exception(result);
             }
 
             return keyHandle;
