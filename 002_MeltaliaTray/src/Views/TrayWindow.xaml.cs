@@ -47,11 +47,11 @@ namespace Meltalia.Tray.Views
 
         private void SetTextFormattingModeIfAvailable()
         {
-            var frameworkElementType = Type.GetType("System.Windows.Media.TextOptions, PresentationFramework, Version=4.0.0.0, Culture=neutral, PublicKeyToken=31bf3856ad364e35");
-            var useLayoutSetMethod = frameworkElementType?.GetMethod("SetTextFormattingMode");
+            var textOptionsType = Type.GetType("System.Windows.Media.TextOptions, PresentationFramework, Version=4.0.0.0, Culture=neutral, PublicKeyToken=31bf3856ad364e35");
+            var setTextFormattingModeMethod = textOptionsType?.GetMethod("SetTextFormattingMode");
 
             // The value 1 is passed as the formatting mode for the window.
-            useLayoutSetMethod?.Invoke(null, new object[] { this, 1 });//Display mode 
+            setTextFormattingModeMethod?.Invoke(null, new object[] { this, 1 });//Display mode 
         }
 
         private void OnClose(object sender, RoutedEventArgs e)
