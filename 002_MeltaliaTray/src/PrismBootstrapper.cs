@@ -179,8 +179,8 @@ namespace Meltalia.Tray
             }
 
             // Needs a public parameterless constructor.
-            var moduleType = (IModule)Activator.CreateInstance(at.AutofacModuleType);
-            builder.RegisterModule(moduleType);
+            var module = (IModule)Activator.CreateInstance(at.AutofacModuleType);
+            builder.RegisterModule(module);
         }
 
         private void LogCertificateProperties()

@@ -157,9 +157,9 @@ namespace Meltalia.Tray.Services
       // Opening shows the popup for the publication and then tells the feed a notification was
       // displayed.
       compositeDisposable.Add(
-        openedSubject.Subscribe(id =>
+        openedSubject.Subscribe(pub =>
         {
-          activator.ShowPopupWithOptionalPublication(id);
+          activator.ShowPopupWithOptionalPublication(pub);
           publicationsFeed.OnNextNotificationDisplayed();
         }));
 
