@@ -78,8 +78,7 @@ namespace Meltalia.Tray
             // Module order in the catalog follows the provider's order; dependencies come from
             // attributes.
             var modules = this.modulesProvider.Modules.Select(this.CreateInfoForModule);
-            var catalog = new ModuleCatalog(modules);
-            return catalog;
+            return new ModuleCatalog(modules);
         }
 
         private ModuleInfo CreateInfoForModule(Type moduleType)
