@@ -1,4 +1,5 @@
 using Google.Protobuf;
+using Meltalia.Tray.Data.Dto;
 using Meltalia.Tray.Data.Dto.Publications;
 using Meltalia.Tray.Data.Exceptions;
 using static Meltalia.Tray.Data.Dto.Publications.CustomizationResponse.Types;
@@ -11,12 +12,12 @@ namespace Meltalia.Tray.Data.Operations {
     /// </summary>
     public static Customization ValidateAndDeserializeCustomization(this ByteString content) {
       var customization = content.Deserialize<Customization>();
-      if (customization.SyntaxVersion == 2) {
+      if (customization.SyntaxVersion == CurrentSyntaxVersions.CustomizationCurrentSyntaxVersion) {
         return customization;
       }
 
       var type = customization.GetType().ToString();
-      throw new UnsupportedVersionException(type, type, 2, (int) customization.SyntaxVersion);
+      throw new UnsupportedVersionException(type, type, (int) CurrentSyntaxVersions.CustomizationCurrentSyntaxVersion, (int) customization.SyntaxVersion);
     }
   }
 }

@@ -1,4 +1,5 @@
 using Google.Protobuf;
+using Meltalia.Tray.Data.Dto;
 using Meltalia.Tray.Data.Dto.Publications;
 using Meltalia.Tray.Data.Exceptions;
 using Definition = Meltalia.Tray.Data.Dto.Publications.Publication.Types.Definition;
@@ -10,12 +11,12 @@ namespace Meltalia.Tray.Data.Operations {
     /// </summary>
     public static Definition ValidateAndDeserializeDefinition(this ByteString content) {
       var definition = content.Deserialize<Definition>();
-      if (definition.SyntaxVersion == 6) {
+      if (definition.SyntaxVersion == CurrentSyntaxVersions.DefinitionCurrentSyntaxVersion) {
         return definition;
       }
 
       var type = definition.GetType().ToString();
-      throw new UnsupportedVersionException(type, type, 6, (int) definition.SyntaxVersion);
+      throw new UnsupportedVersionException(type, type, (int) CurrentSyntaxVersions.DefinitionCurrentSyntaxVersion, (int) definition.SyntaxVersion);
     }
   }
 }

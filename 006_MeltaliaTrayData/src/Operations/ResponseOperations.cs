@@ -1,4 +1,5 @@
 using Google.Protobuf;
+using Meltalia.Tray.Data.Dto;
 using Meltalia.Tray.Data.Dto.Publications;
 using Meltalia.Tray.Data.Exceptions;
 
@@ -9,12 +10,12 @@ namespace Meltalia.Tray.Data.Operations {
     /// </summary>
     public static Response ValidateAndDeserializeResponse(this ByteString content) {
       var response = content.Deserialize<Response>();
-      if (response.SyntaxVersion == 2) {
+      if (response.SyntaxVersion == CurrentSyntaxVersions.ResponseCurrentSyntaxVersion) {
         return response;
       }
 
       var type = response.GetType().ToString();
-      throw new UnsupportedVersionException(type, type, 2, (int) response.SyntaxVersion);
+      throw new UnsupportedVersionException(type, type, (int) CurrentSyntaxVersions.ResponseCurrentSyntaxVersion, (int) response.SyntaxVersion);
     }
   }
 }

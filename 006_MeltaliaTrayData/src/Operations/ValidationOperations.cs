@@ -43,6 +43,6 @@ namespace Meltalia.Tray.Data.Operations {
     /// <summary>
     /// Publications must carry SyntaxVersion 8.
     /// </summary>
-    public static void ValidatePublication(this XElement publication) => publication.Validate(8, Schemas.PublicationSchema);
+    public static void ValidatePublication(this XElement publication) => publication.Validate(PublicationDto.CurrentSyntaxVersion, Schemas.PublicationSchema);
   }
 }
