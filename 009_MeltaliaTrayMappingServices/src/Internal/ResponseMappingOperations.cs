@@ -1,5 +1,6 @@
 using System.Linq;
 
+using Meltalia.Tray.Data.Dto;
 using Meltalia.Tray.Data.Dto.Publications;
 using Meltalia.Tray.Data.Dto.Responses;
 using Meltalia.Tray.Domain.Responses;
@@ -26,7 +27,7 @@ namespace Meltalia.Tray.Mapping.Services.Internal
       var dto = new Data.Dto.Publications.Response() {
         PublicationUuid = response.PublicationUid,
         Status = response.Status.ToString().ToLowerInvariant(),
-        SyntaxVersion = 2
+        SyntaxVersion = CurrentSyntaxVersions.ResponseCurrentSyntaxVersion
       };
       dto.QuestionAnswers.Add(response.Answers.Select(a => a.MapToDto()));
       return dto;
