@@ -1,3 +1,4 @@
+using Meltalia.Tray.Data.Dto;
 using Meltalia.Tray.Data.Dto.Publications;
 using System;
 
@@ -16,7 +17,7 @@ namespace Meltalia.Tray.Messages
                 Id = guid.ToString(),
                 UserSid = userSid,
                 Hash = hash,
-                RequestedSyntaxVersion = 2
+                RequestedSyntaxVersion = CurrentSyntaxVersions.CustomizationCurrentSyntaxVersion
             };
         }
 
@@ -27,8 +28,8 @@ namespace Meltalia.Tray.Messages
             {
                 Id = guid.ToString(),
                 UserSid = userSid,
-                RequestedDefinitionSyntaxVersion = 6,
-                RequestedResponseSyntaxVersion = 2
+                RequestedDefinitionSyntaxVersion = CurrentSyntaxVersions.DefinitionCurrentSyntaxVersion,
+                RequestedResponseSyntaxVersion = CurrentSyntaxVersions.ResponseCurrentSyntaxVersion
             };
         }
 
@@ -42,8 +43,8 @@ namespace Meltalia.Tray.Messages
                 Id = guid.ToString(),
                 UserSid = userSid,
                 PublicationUuid = publicationId,
-                RequestedDefinitionSyntaxVersion = 6,
-                RequestedResponseSyntaxVersion = 2,
+                RequestedDefinitionSyntaxVersion = CurrentSyntaxVersions.DefinitionCurrentSyntaxVersion,
+                RequestedResponseSyntaxVersion = CurrentSyntaxVersions.ResponseCurrentSyntaxVersion,
                 RequestUuid = requestId
             };
         }
@@ -55,7 +56,7 @@ namespace Meltalia.Tray.Messages
                 Id = guid.ToString(),
                 UserSid = userSid,
                 BrandingUuid = brandingId,
-                SyntaxVersion = 2
+                SyntaxVersion = CurrentSyntaxVersions.BrandingCurrentSyntaxVersion
             };
         }
 
@@ -90,7 +91,7 @@ namespace Meltalia.Tray.Messages
                 Id = guid.ToString(),
                 UserSid = userSid,
                 PublicationUuid = publicationId,
-                RequestedDefinitionSyntaxVersion = 6
+                RequestedDefinitionSyntaxVersion = CurrentSyntaxVersions.DefinitionCurrentSyntaxVersion
             };
         }
     }
