@@ -51,12 +51,11 @@ namespace Meltalia.Tray.Messages
             // and takes the next timeout from the attempt counter.
             return Observable.Defer(() =>
                                     {
-                                        var stream = writeMessage(request)
-                                                     .Do(_ => log.Info("Successfully written request {request}", new { request = header.Type, info.Id }))
-                                                     .SelectMany(_ => subscribeToResponse(request).Do(response => log.Info("Received response {response}", new { response = response.Header.Type, response.Id })))
-                                                     .Timeout(WriteRetryBackoffStrategy(attempt++), timerScheduler)
-                                                     .DoUponException<IncomingMessage, TimeoutException>(ex => log.Error("Request {request} did not generate any response, will attempt sending it again", new { request = header.Type, info.Id }));
-                                        return stream;
+                                        return writeMessage(request)
+                                               .Do(_ => log.Info("Successfully written request {request}", new { request = header.Type, info.Id }))
+                                               .SelectMany(_ => subscribeToResponse(request).Do(response => log.Info("Received response {response}", new { response = response.Header.Type, response.Id })))
+                                               .Timeout(WriteRetryBackoffStrategy(attempt++), timerScheduler)
+                                               .DoUponException<IncomingMessage, TimeoutException>(ex => log.Error("Request {request} did not generate any response, will attempt sending it again", new { request = header.Type, info.Id }));
                                     }).RetryWithBackoffStrategy(retryCount, n => TimeSpan.Zero, ex => ex is TimeoutException && shouldRetryFunc(info.Id), timerScheduler);
         }
 
