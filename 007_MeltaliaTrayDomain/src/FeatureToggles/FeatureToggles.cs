@@ -51,10 +51,7 @@ namespace Meltalia.Tray.Domain.FeatureToggles
             }
         }
     }
-}
 
-namespace Meltalia.Tray.Domain.FeatureToggles
-{
     public enum AccessibilityFeature
     {
         Enabled,
