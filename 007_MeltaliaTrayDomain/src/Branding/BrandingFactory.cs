@@ -1,5 +1,6 @@
 using System;
 using System.Text.RegularExpressions;
+using Meltalia.Tray.Data.Dto;
 using Meltalia.Tray.Data.Dto.Publications;
 using Meltalia.Tray.Utils.Extensions;
 using Meltalia.Tray.Utils.Options;
@@ -41,12 +42,12 @@ namespace Meltalia.Tray.Domain.Branding
             }
 
             // Only syntax version 2 is accepted; any other version is rejected.
-            if (engageBranding.SyntaxVersion != 2u)
+            if (engageBranding.SyntaxVersion != CurrentSyntaxVersions.BrandingCurrentSyntaxVersion)
             {
                 log.Error(
                     "Invalid branding syntax version: {engageBranding.SyntaxVersion} (expecting {CurrentSyntaxVersions.BrandingCurrentSyntaxVersion})",
                     engageBranding.SyntaxVersion,
-                    2u);
+                    CurrentSyntaxVersions.BrandingCurrentSyntaxVersion);
                 return Option.Empty<BrandingResource>();
             }
 
