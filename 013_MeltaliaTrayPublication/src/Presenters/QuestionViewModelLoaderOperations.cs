@@ -28,7 +28,7 @@ namespace Meltalia.Tray.Publication.Presenters
             ITranslatableResources translatableResources, Branding branding,
             bool isFirstAppearance, Action closePopupAction, TriggerType triggerType)
         {
-            var viewModel = new QuestionViewModel(publicationDef.Design, translatableResources)
+            return new QuestionViewModel(publicationDef.Design, translatableResources)
                 {
                     Answers = CreateAnswersViewModel(question.Answers, sendResponsesAction, translatableResources, branding, question.Comment),
                     HeaderText = FormulateHeader(question, getFirstName, publicationDef.Design),
@@ -44,7 +44,6 @@ namespace Meltalia.Tray.Publication.Presenters
                     Close = closePopupAction,
                     TriggerType = triggerType
                 };
-            return viewModel;
         }
 
         static string FormulateHeader(Question question, Func<Option<string>> getFirstName, TrayDesign guiDesign)

@@ -91,11 +91,7 @@ namespace Meltalia.Tray.Publication.Services
                                                                                           showDefMsg.Standalone
 
                                                                                       }))
-                                  .Select(p =>
-                                          {
-                                              var mappedPublication = p.pd.CreatePublication(p.RequestUuid, Domain.Publications.TriggerType.Remediation, mapper.MapPublicationFromDefinitionDto);
-                                              return mappedPublication;
-                                          })
+                                  .Select(p => p.pd.CreatePublication(p.RequestUuid, Domain.Publications.TriggerType.Remediation, mapper.MapPublicationFromDefinitionDto))
                                   // Branding is resolved before the definition is published, so
                                   // subscribers see the final branding. Its outcome, a failure
                                   // included, does not keep the publication from being shown.
@@ -206,9 +202,7 @@ namespace Meltalia.Tray.Publication.Services
         {
             var answers = response.Answers.Select(a => a.ReplaceIdsWithLabels(publication)).ToArray();
             // The result takes the publication's ID, not the one on the incoming response.
-            var updated = new Response(publication.PublicationId, answers, response.Status);
-
-            return updated;
+            return new Response(publication.PublicationId, answers, response.Status);
         }
 
         private static UserAnswer ReplaceIdsWithLabels(this UserAnswer answer, Publication publication)
@@ -222,9 +216,7 @@ namespace Meltalia.Tray.Publication.Services
 
             // Comment and Skipped are carried over unchanged; only the question ID becomes its
             // label.
-            var updated = new UserAnswer(question.Label, items, answer.Comment, answer.Skipped);
-
-            return updated;
+            return new UserAnswer(question.Label, items, answer.Comment, answer.Skipped);
         }
 
         private static UserAnswerItem ReplaceIdsWithLabels(this UserAnswerItem item, Question question)
@@ -233,9 +225,7 @@ namespace Meltalia.Tray.Publication.Services
             var label = question.Answers.Options.First(o => o.Id == item.AnswerId)
                                                 .Label;
 
-            var updated = new UserAnswerItem(label);
-
-            return updated;
+            return new UserAnswerItem(label);
         }
     }
 }
