@@ -2,6 +2,7 @@ using Microsoft.Practices.Composite.Modularity;
 using Microsoft.Practices.Composite.Regions;
 using CommonServiceLocator;
 using Meltalia.Tray.Infrastructure;
+using Meltalia.Tray.Infrastructure.Region;
 using Meltalia.Tray.Publication.Services.Interfaces;
 using Meltalia.Tray.Publication.Views;
 
@@ -36,7 +37,7 @@ namespace Meltalia.Tray.Publication
         {
             // The view is registered before loading starts, so the popup region can show it before
             // any publication is loaded.
-            regionManager.RegisterViewWithRegion("TrayPopupRegion", typeof(QuestionContainerView));
+            regionManager.RegisterViewWithRegion(RegionNames.TrayPopupRegion, typeof(QuestionContainerView));
             customizationManager.Start();
             brandingManager.Start();
             // Loading starts last, after customization and branding have been started.

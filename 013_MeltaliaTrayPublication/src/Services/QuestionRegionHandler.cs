@@ -47,15 +47,15 @@ namespace Meltalia.Tray.Publication.Services
 
     public void RegisterViewWithRegion(Func<object> getViewDelegate)
     {
-      regionRegistry.RegisterViewWithRegion("QuestionRegion", getViewDelegate);
+      regionRegistry.RegisterViewWithRegion(Regions.RegionNames.QuestionRegion, getViewDelegate);
     }
 
     #endregion
     #region Helpers
 
-    private IRegion TrayPopupRegion => regionProvider.GetRegionWithName("TrayPopupRegion");
+    private IRegion TrayPopupRegion => regionProvider.GetRegionWithName(RegionNames.TrayPopupRegion);
 
-    private Option<IRegion> QuestionRegion => regionProvider.TryGetRegionWithName("QuestionRegion");
+    private Option<IRegion> QuestionRegion => regionProvider.TryGetRegionWithName(Regions.RegionNames.QuestionRegion);
     #endregion
   }
 }
