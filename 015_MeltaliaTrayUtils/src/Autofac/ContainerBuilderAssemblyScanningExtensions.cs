@@ -77,8 +77,8 @@ namespace Meltalia.Tray.Utils.Autofac
                     () => setup.SingleInstance(),
                     () => setup.ExternallyOwned(),
                     (t) => setup.InstancePerMatchingLifetimeScope(t),
-                    (echoObject, echoType) => setup.Keyed(echoObject, echoType),
-                    (echoObject) => setup.Keyed<object>(echoObject),
+                    (key, serviceType) => setup.Keyed(key, serviceType),
+                    (key) => setup.Keyed<object>(key),
                     (t) => setup.InstancePerOwned(t));
 
                 return;
@@ -103,8 +103,8 @@ namespace Meltalia.Tray.Utils.Autofac
                 () => registration.SingleInstance(),
                 () => registration.ExternallyOwned(),
                 (t) => registration.InstancePerMatchingLifetimeScope(t),
-                (echoObject, echoType) => registration.Keyed(echoObject, echoType),
-                (echoObject) => registration.Keyed<object>(echoObject),
+                (key, serviceType) => registration.Keyed(key, serviceType),
+                (key) => registration.Keyed<object>(key),
                 (t) => registration.InstancePerOwned(t));
         }
 
