@@ -77,8 +77,7 @@ namespace Meltalia.Tray.Utils.Options
             // option is returned as the same instance.
             if (!option.HasValue || !predicate(option.Value))
             {
-                var instance = Option.Empty<TValue>();
-                return instance;
+                return Option.Empty<TValue>();
             }
             
             return option;
