@@ -46,8 +46,7 @@ namespace Meltalia.Tray.WinUtils.Brushes
 
         private static Color GetModifiedColor(Color color, double multiplier)
         {
-            Color c = Color.FromArgb(color.A, Multiply(color.R, multiplier, 255), Multiply(color.G, multiplier, 255), Multiply(color.B, multiplier, 255));
-            return c;
+            return Color.FromArgb(color.A, Multiply(color.R, multiplier, 255), Multiply(color.G, multiplier, 255), Multiply(color.B, multiplier, 255));
         }
 
         private static int Multiply(int number, double multiplier, int max)
