@@ -53,7 +53,7 @@ namespace Meltalia.Tray.Access
       // it, not at registration time.
       builder.RegisterInstance(CoordinatorServiceFactory.CreateCoordinatorService(clientConnection, UserIdHelpers.GetUserId, messagesManager))
         .AsImplementedInterfaces();
-      builder.RegisterInstance(RemediationServiceFactory.CreateCoordinatorService(serverConnection, UserIdHelpers.GetUserId))
+      builder.RegisterInstance(RemediationServiceFactory.CreateRemediationService(serverConnection, UserIdHelpers.GetUserId))
         .AsImplementedInterfaces();
     }
   }

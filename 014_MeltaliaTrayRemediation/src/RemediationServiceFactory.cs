@@ -13,7 +13,7 @@ namespace Meltalia.Tray.Remediation
         /// The user id provider is not called here; the protocol calls it lazily on the first
         /// response sent.
         /// </summary>
-        public static IRemediationService CreateCoordinatorService(IServerConnection serverConnection, Func<SecurityIdentifier> userIdProvider)
+        public static IRemediationService CreateRemediationService(IServerConnection serverConnection, Func<SecurityIdentifier> userIdProvider)
         {
             return new RemediationService(serverConnection, userIdProvider);
         }

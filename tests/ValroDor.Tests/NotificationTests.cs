@@ -179,7 +179,7 @@ namespace ValroDor.Tests
             var remediationPipe = new InMemoryPipe(_ => null);
             var remediations = tray.Feed.RemediationObservable.Replay();
             using (remediations.Connect())
-            using (new RemediationRequestHandler(RemediationServiceFactory.CreateCoordinatorService(remediationPipe, UserId),
+            using (new RemediationRequestHandler(RemediationServiceFactory.CreateRemediationService(remediationPipe, UserId),
                                                  CoordinatorServiceFactory.CreateCoordinatorService(coordinatorPipe, UserId, new MessagesManager()),
                                                  MappingServicesFactory.CreateModelsMapper(), tray.Feed, tray.Ready, new SchedulerAdapter(tray.Time), new TrayStandIn(), tray.Icon))
             {

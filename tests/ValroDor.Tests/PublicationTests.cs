@@ -195,7 +195,7 @@ namespace ValroDor.Tests
             var remediationPipe = new InMemoryPipe(_ => null) { Failed = 1 };
             var remediations = feed.RemediationObservable.Replay();
             using (remediations.Connect())
-            using (new RemediationRequestHandler(RemediationServiceFactory.CreateCoordinatorService(remediationPipe, UserId),
+            using (new RemediationRequestHandler(RemediationServiceFactory.CreateRemediationService(remediationPipe, UserId),
                                                  CoordinatorServiceFactory.CreateCoordinatorService(coordinatorPipe, UserId, new MessagesManager()),
                                                  MappingServicesFactory.CreateModelsMapper(), feed, tray, new SchedulerAdapter(Scheduler.Default), tray, tray))
             {
