@@ -65,19 +65,19 @@ namespace Meltalia.Tray.Coordinator.Services.Internals.Protocol
             // Only values the router reports as having no subscriber for their id come through
             // here. These are messages that answer no pending request: bye, broadcast pub_resp_ack
             // and new_pub_notif.
-            var outgoingMessagesRouter = incomingMessagesRouter.ValuesWithoutSubscribers;
-            var byeObs = outgoingMessagesRouter.Where(msg => MessageOperations.IncomingMessageHasType(msg, "bye"))
+            var messagesWithoutRequest = incomingMessagesRouter.ValuesWithoutSubscribers;
+            var byeObs = messagesWithoutRequest.Where(msg => MessageOperations.IncomingMessageHasType(msg, "bye"))
                                                .Select(_ => Unit.Default);
             // A pub_resp_ack whose id matches no pending SendPublicationResponse lands here. It is
             // republished to every PublicationChangedObservable subscriber.
-            var pubRespAckObs = outgoingMessagesRouter.Where(msg => MessageOperations.IncomingMessageHasType(msg, "pub_resp_ack"))
+            var pubRespAckObs = messagesWithoutRequest.Where(msg => MessageOperations.IncomingMessageHasType(msg, "pub_resp_ack"))
                                                       .Parse<PubRespAck>
                                                       (
                                                           "pub_resp_ack",
                                                           MessageParsers.ParsePublicationResponseAck,
                                                           LogParsingFailure
                                                       );
-            var newPubNotifyObs = outgoingMessagesRouter.Where(msg => MessageOperations.IncomingMessageHasType(msg, "new_pub_notif"))
+            var newPubNotifyObs = messagesWithoutRequest.Where(msg => MessageOperations.IncomingMessageHasType(msg, "new_pub_notif"))
                                                         .Parse<NewPubNotif>
                                                         (
                                                             "new_pub_notif",
