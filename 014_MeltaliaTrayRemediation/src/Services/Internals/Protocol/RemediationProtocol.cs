@@ -39,7 +39,7 @@ namespace Meltalia.Tray.Remediation.Services.Internals.Protocol
                 .Where(msg => msg.IncomingMessageHasType("show_def"))
                 .Parse("show_def", MessageParsers.ParseShowDef, LogParsingFailure)
                 .Do(m => LogReceivedMessage(m, "show_def"))
-                .Subscribe(npn => showDefinitionSubject.OnNext(npn));
+                .Subscribe(showDef => showDefinitionSubject.OnNext(showDef));
         }
 
         public void Dispose()
